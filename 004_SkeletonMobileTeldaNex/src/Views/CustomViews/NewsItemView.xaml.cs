@@ -1,0 +1,15 @@
+using Skeleton.Mobile.TeldaNex.Config.Translate;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Skeleton.Mobile.TeldaNex.Views.CustomViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NewsItemView : ContentView
+    {
+        public NewsItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

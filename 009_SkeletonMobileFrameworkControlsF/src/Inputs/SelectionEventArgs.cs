@@ -1,0 +1,4 @@
+namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
+{
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace Skeleton.Mobile.Framework.Controls.Forms.Lists
+{
+    public enum SelectionMode
+    {
+        Single,
+        None
+    }
+}

@@ -1,0 +1,68 @@
+using Java.Util;
+using Skeleton.Mobile.Framework.Device.Localization;
+using System;
+using System.Globalization;
+
+namespace Skeleton.Mobile.Framework.Device.Droid.Localization
+{
+    public class LanguageManager : AbsLanguageManager
+    {        
+        public override string GetCurrentLanguageName()
+        {
+            Locale locale = Locale.Default;
+            return locale.GetDisplayLanguage(Locale.English);
+        }
+
+        public override string GetCurrentLanguageCodeISO639_1()
+        {
+            Locale locale = Locale.Default;
+            return locale.ToString().Split('_')[0];
+        }
+
+        public override string GetLanguageCodeISO639_1(string languageName)
+        {
+            Locale locale = new Locale(languageName);
+            return locale.ToString().Split('_')[0];
+        }
+
+        public override string GetCurrentLanguageCodeISO639()
+        {
+            Locale locale = Locale.Default;
+            return locale.ISO3Language;
+        }
+
+        public override string GetLanguageCodeISO639(string languageName)
+        {
+            Locale locale = new Locale(languageName);
+            return locale.ISO3Language;
+        }
+
+        public override string GetCurrentLanguageCodeISO3166()
+        {
+            Locale locale = Locale.Default;
+            return locale.ISO3Country;
+        }
+
+        public override CultureInfo GetCurrentCultureInfo()
+        {
+            Locale locale = Locale.Default;
+
+            var defaultCulture = "en";
+
+            var androidCultures = locale.ToString().Replace("_", "-");
+
+            
+            CultureInfo culture = null;
+            try
+            {
+                culture = new CultureInfo(androidCultures);
+            }
+            catch
+            {
+                culture = new CultureInfo(defaultCulture);
+            }
+
+            return culture;            
+        }
+    }
+}
