@@ -10,7 +10,8 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Models
 
     public enum AcountDataSource
     {
-        CurrentXmlFile,
-        LastXmlFile
+        Real,
+        Cached,
+        None
     }
 }

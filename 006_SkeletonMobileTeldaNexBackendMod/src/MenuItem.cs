@@ -30,12 +30,13 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Models
     public enum MenuItemType
     {
         Map,
-        Login,
+        Reserve,
         Settings,
-        AboutApp,
+        About,
         CustomPage,
-        NewsPage,
+        NewNews,
         OverviewPage,
-        SearchPage,
+        Search,
+        CustomPagesNews,
     }
 }

@@ -28,6 +28,6 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Models
 
     public enum NotificationMessageType
     {
-        NewNewsItem
+        Event
     }
 }

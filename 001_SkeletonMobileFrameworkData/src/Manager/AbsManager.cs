@@ -234,6 +234,8 @@ namespace Skeleton.Mobile.Framework.Data.Manager {
             manager.InternalServerError += Manager_IntenalServerError;
             manager.ValidationError += Manager_ValidationError;
             manager.UserLoggedOutError += Manager_UserLoggedOutError;
+            manager.WarningError += Manager_WarningError;
+            manager.ServerUnavailableError += Manager_ServerUnavailableError;
         }
 
         /// <summary>
@@ -242,6 +244,14 @@ namespace Skeleton.Mobile.Framework.Data.Manager {
         /// </summary>
         private void Manager_UserLoggedOutError(object sender, UserLoggedOutException e) {
             OnUserLoggedOutError(e, true);
+        }
+
+        private void Manager_WarningError(object sender, WarningException e) {
+            OnWarningException(e, true);
+        }
+
+        private void Manager_ServerUnavailableError(object sender, ServiceUnavailableException e) {
+            OnServiceUnavailableException(e, true);
         }
 
         private void Manager_ValidationError(object sender, Models.Exceptions.ValidationException e) {
@@ -300,6 +310,8 @@ namespace Skeleton.Mobile.Framework.Data.Manager {
             manager.InternalServerError -= Manager_IntenalServerError;
             manager.ValidationError -= Manager_ValidationError;
             manager.UserLoggedOutError -= Manager_UserLoggedOutError;
+            manager.WarningError -= Manager_WarningError;
+            manager.ServerUnavailableError -= Manager_ServerUnavailableError;
         }
     }
 }

@@ -150,6 +150,7 @@ namespace Skeleton.Mobile.Framework.Data.Manager {
                     await Error.Log.ErrorLog.Instance.AddRecord(ErrorTypes.Info, $"UpdateBatchManager ({manager.GetType()}) - Update ended with result - {result}");
                     if (result == false) {
                         output = false;
+                        DisconnectFromManager(manager);
                         break;
                     }
                 }

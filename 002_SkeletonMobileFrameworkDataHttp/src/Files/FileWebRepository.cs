@@ -233,10 +233,14 @@ namespace Skeleton.Mobile.Framework.Data.Http.Files
         {
             if (string.IsNullOrEmpty(url) == false)
             {
-                //pokud se nemuzu dostat k nazvu souboru pres metodu GetFileNameWithoutExtension, zkusim
-                //ziskat ID file a nastavim mu priponu
+                //zkusim ziskat ID file a nastavim mu priponu; bez ID pouziju nazev souboru
+                //z metody GetFileNameWithoutExtension
 
                 int index = url.IndexOf("ID=");
+                if (index == -1)
+                {
+                    return string.Format("{0}.{1}", System.IO.Path.GetFileNameWithoutExtension(url.Split('?')[0]), extension);
+                }
                 index += "ID=".Length;
                 string fileID = url.Substring(index);
                     

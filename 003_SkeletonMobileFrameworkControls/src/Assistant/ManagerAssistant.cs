@@ -5,7 +5,6 @@ using Skeleton.Mobile.Framework.Data.Manager;
 using Skeleton.Mobile.Framework.Device;
 using Skeleton.Mobile.Framework.Data.Localization;
 using Skeleton.Mobile.Framework.Controls.Dialogs;
-using Skeleton.Mobile.Framework.Tools.Logging;
 using Skeleton.Mobile.Framework.Tools.Nullable;
 using Skeleton.Mobile.Framework.Tools.Text;
 using Skeleton.Mobile.Framework.Data.Models.Exceptions;
@@ -255,6 +254,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
 
         private void Manager_ValidationError(object sender, ValidationException e)
         {
+            ResetAllProgressReports();
             List<string> validation = new List<string>();
             foreach (var validationError in e.Validations)
             {
@@ -274,6 +274,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
 
         private void Manager_WarningError(object sender, WarningException e)
         {
+            ResetAllProgressReports();
             string message = null;
             if (!string.IsNullOrEmpty(e.Warning.DisplayNameResource))
             {
@@ -380,7 +381,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
             ValidationErrorTitle = "Assistant_ValidationErrorTitle".LocalizeDataResx();
 
             ServerErrorMessage = "Assistant_ServerErrorMessage".LocalizeDataResx();
-            ServerUnavailableTitle = "Assistant_ServerUnavailableMessage".LocalizeDataResx();
+            ServerUnavailableTitle = "Assistant_ServerUnavailableTitle".LocalizeDataResx();
 
             InternalServerErrorMessage = "Assistant_InternalServerErrorMessage".LocalizeDataResx();
             InternalServerErrorTitle = "Assistant_InternalServerErrorTitle".LocalizeDataResx();

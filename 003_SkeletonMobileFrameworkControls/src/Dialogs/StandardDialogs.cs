@@ -1,7 +1,6 @@
 using System;
 using Skeleton.Mobile.Framework.Device;
 using Skeleton.Mobile.Framework.Data.Localization;
-using Skeleton.Mobile.Framework.Tools.Logging;
 
 namespace Skeleton.Mobile.Framework.Controls.Dialogs
 {

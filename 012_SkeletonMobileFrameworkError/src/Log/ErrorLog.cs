@@ -529,13 +529,13 @@ namespace Skeleton.Mobile.Framework.Error.Log
 
         #region Private
 
-        public override string LogName { get; protected set; }
+        public override string LogName { get; protected set; } = "ErrorLog";
 
 
         /// <summary>
         /// Name of the log file
         /// </summary>
-        protected override string LogFileName { get; set; }
+        protected override string LogFileName { get; set; } = DEFAULT_FILE_NAME;
 
 
         #endregion
@@ -569,7 +569,17 @@ namespace Skeleton.Mobile.Framework.Error.Log
         /// <summary>
         /// Measurement
         /// </summary>
-        MEASUREMENT
+        MEASUREMENT,
+        Info,
+        Information,
+        Debug,
+        Error,
+        Warning,
+        Message,
+        Unknown,
+        ServiceError,
+        CriticalError,
+        MemoryConsumption
     }
 
 }

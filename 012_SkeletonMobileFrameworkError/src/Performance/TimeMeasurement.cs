@@ -58,6 +58,9 @@ namespace Skeleton.Mobile.Framework.Error.Performance
 
             foreach (var operation in operations)
             {
+                // An operation that was never stopped lasts until the measurement ends.
+                if (operation.Value.End == TimeSpan.Zero)
+                    operation.Value.End = stopwatch.Elapsed;
                 // The custom format shows only the minutes, seconds and milliseconds parts, e.g.
                 // 2.5 s prints as 00:02:500.
                 sb.AppendLine($"MeasureId - {measureId}; Operation - {operation.Key}; Duration - {operation.Value.Duration:mm':'ss':'fff}");

@@ -129,7 +129,7 @@ namespace Skeleton.Mobile.Framework.Data.WebRepositories.WebService
 
             if (foundedServices == null || foundedServices.Count() == 0)
             {
-                throw new ArgumentOutOfRangeException(string.Format("Selected ID ({0}) wasn't found in WebService list", value));
+                throw new ArgumentOutOfRangeException(nameof(value), string.Format("Selected ID ({0}) wasn't found in WebService list", value));
             }
             else if (foundedServices.Count() != 1)
             {
