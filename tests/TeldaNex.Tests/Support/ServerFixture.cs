@@ -78,6 +78,6 @@ namespace TeldaNex.Tests.Support
             }
         }
 
-        public static string Configuration => new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+        public static string Configuration => new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
     }
 }
