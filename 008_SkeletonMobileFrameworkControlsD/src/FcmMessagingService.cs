@@ -120,10 +120,10 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
             // The service can run in a process where the singleton was never set, so it is created
             // here with this service as context.
             if (!Device.Device.IsDeviceInitialized)
-                Device.Device.Instance = new Device.Droid.Device(this, System.Reflection.Assembly.GetExecutingAssembly());
+                Device.Device.Instance = new Device.Droid.Device(this, MainActivityType.Assembly);
 
             await ErrorLog.Instance.AddRecord(ErrorTypes.Debug, "Push notification recieved");
-            await ErrorLog.Instance.AddRecord(ErrorTypes.Debug, "From: " + message.From + ", ID = " + message.Data["ID"], nameof(FcmMessagingService<T>) + ".OnMessageReceived", "Recieve new notification");
+            await ErrorLog.Instance.AddRecord(ErrorTypes.Debug, "From: " + message.From + ", ID = " + (message.Data.ContainsKey("ID") ? message.Data["ID"] : "none"), nameof(FcmMessagingService<T>) + ".OnMessageReceived", "Recieve new notification");
 
             var notification = await LoadNotificationData(message);
 

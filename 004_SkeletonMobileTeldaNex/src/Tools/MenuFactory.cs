@@ -103,7 +103,7 @@ namespace Skeleton.Mobile.TeldaNex.Tools
             }
 
             var message = "ERROR: MenuFactory - GetClick - CustomPage - nepodařilo se zjistit ID stránky!";
-            ErrorLog.Instance.StartAddRecord(ErrorTypes.Error, message, sendSilently: false);
+            ErrorLog.Instance.StartAddRecord(ErrorTypes.Error, message, withStackTrace: false);
             return null;
         }
 

@@ -54,7 +54,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
             DataUpdateManager.Instance.PublicDataUpdated += PublicDataUpdated;
         }
 
-        public void MarkItemAsSelected(int? id)
+        public void MarkItemAsSelected(int? id = null)
         {
             if (id != null)
             {

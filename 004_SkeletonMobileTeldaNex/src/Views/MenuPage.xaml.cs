@@ -29,7 +29,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
         /// <param name="e"> The sent event </param>
         void Profile_Tapped(object sender, EventArgs e)
         {
-            (Application.Current.MainPage as RootPage).GoToPage(new ProfilePage());
+            (Application.Current.MainPage as RootPage).GoToPage(new ProfilePage(), null);
             ViewModel.MarkItemAsSelected();
         }
         /// <summary>

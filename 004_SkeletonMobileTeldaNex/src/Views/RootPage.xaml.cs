@@ -14,6 +14,7 @@ using Skeleton.Mobile.TeldaNex.Backend.Managers;
 using Skeleton.Mobile.Framework.Device;
 using Skeleton.Mobile.Framework.Tools;
 using Skeleton.Mobile.Framework.Controls.Forms.Pages;
+using Device = Xamarin.Forms.Device;
 
 namespace Skeleton.Mobile.TeldaNex.Views
 {

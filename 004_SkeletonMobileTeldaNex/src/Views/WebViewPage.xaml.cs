@@ -1,6 +1,5 @@
 using Skeleton.Mobile.Framework.Device;
 using Skeleton.Mobile.Framework.Error.Log;
-using Skeleton.Mobile.TeldaNex.Controls.Interfaces;
 using Skeleton.Mobile.TeldaNex.Tools;
 using Skeleton.Mobile.TeldaNex.ViewModels;
 using Skeleton.Mobile.TeldaNex.Views.Abstract;
@@ -57,7 +56,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
                                 if (parsedId)
                                 {
                                     var page = new CustomPage(title, new CustomPageViewModel(id));
-                                    var currentPage = this.RootPage.RootNavigationPage.Navigation.NavigationStack;
+                                    var currentPage = RootPage.RootNavigationPage.Navigation.NavigationStack;
 
                                     // The new page is pushed when the top of the stack is another
                                     // page type or a content page with a different id; the same id
@@ -67,7 +66,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
                                     {
                                         if (castedCurrentPage.DataId != id)
                                         {
-                                            this.RootPage.RootNavigationPage.PushAsync(page);
+                                            RootPage.RootNavigationPage.PushAsync(page);
                                         }
                                         else if (this is CustomPage thisPage)
                                         {
@@ -76,7 +75,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
                                     }
                                     else
                                     {
-                                        this.RootPage.RootNavigationPage.PushAsync(page);
+                                        RootPage.RootNavigationPage.PushAsync(page);
                                     }
                                 }
                                 else

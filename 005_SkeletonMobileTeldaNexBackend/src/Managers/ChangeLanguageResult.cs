@@ -5,7 +5,11 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
         Undefined = 0,
         Online = 1,
         OfflineRequested = 2,
-        OfflineLastSaved = 3
+        OfflineLastSaved = 3,
+        NotAvaliable = Undefined,
+        DataUpdated = Online,
+        OfflineNoData = OfflineRequested,
+        OfflineLastDataCached = OfflineLastSaved
     }
 
 }

@@ -15,11 +15,9 @@ using Skeleton.Mobile.TeldaNex.Backend.Models;
 using System.IO.Compression;
 using Skeleton.Mobile.Framework.Device;
 using System.IO;
-using Skeleton.Mobile.TeldaNex.Backend.Enum;
 using Skeleton.Mobile.Framework.Device.Files;
 using Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService.Models;
 using Skeleton.Mobile.Framework.Tools;
-using Skeleton.Mobile.Framework.Device.Adapters;
 using Skeleton.Mobile.Framework.Data.SF.Contracts;
 using Skeleton.Mobile.Framework.Data.SF.Cache;
 using Skeleton.Mobile.Framework.Data.SF.WebApi.Document;
@@ -77,7 +75,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 string projectKey = BackendConfigurationFactory.ProjectKey;
 
            
-                var result = await DataWebRepository.News(projectKey, lang: lang);
+                var result = await DataWebRepository.News(projectKey, null, lang: lang);
                 if (result!=null && result.Count == 0)
                 {
                     SetNewsCheckedTime();

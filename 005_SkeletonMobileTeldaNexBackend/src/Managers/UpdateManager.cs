@@ -7,9 +7,7 @@ using Skeleton.Mobile.Framework.Data.Http;
 using Skeleton.Mobile.Framework.Data.Rest;
 using Skeleton.Mobile.Framework.Error.Log;
 
-using Skeleton.Mobile.TeldaNex.Backend.Adapters;
 using Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService.Models;
-using Skeleton.Mobile.TeldaNex.Backend.Helpers;
 using Skeleton.Mobile.TeldaNex.Backend.Managers;
 using Skeleton.Mobile.TeldaNex.Backend.Models;
 using Skeleton.Mobile.TeldaNex.Backend.Configuration;

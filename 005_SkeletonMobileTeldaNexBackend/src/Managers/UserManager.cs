@@ -232,7 +232,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             DocumentManager manager = new DocumentManager();
             if (String.IsNullOrEmpty(account.PrivateData.Account.Photo) == false)
             {
-                photo = await manager.GetDocument(account.PrivateData.Account.Photo);
+                photo = await manager.GetDocument(account.PrivateData.Account.Photo, DocumentSize.Normal, CancellationToken.None);
             }
             else
             {

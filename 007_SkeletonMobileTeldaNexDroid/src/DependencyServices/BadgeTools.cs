@@ -4,6 +4,7 @@
 using Xamarin.Forms;
 using Skeleton.Mobile.TeldaNex.DependencyServices;
 using ME.Leolin.Shortcutbadger;
+[assembly: Dependency(typeof(Skeleton.Mobile.TeldaNex.Droid.DependencyServices.BadgeTools))]
 
 namespace Skeleton.Mobile.TeldaNex.Droid.DependencyServices
 {

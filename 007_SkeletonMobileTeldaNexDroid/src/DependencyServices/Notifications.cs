@@ -11,6 +11,7 @@ using Skeleton.Mobile.TeldaNex.DependencyServices;
 using Xamarin.Forms.Internals;
 using Skeleton.Mobile.TeldaNex.Droid.Services;
 using Skeleton.Mobile.TeldaNex.Backend.Configuration;
+[assembly: Dependency(typeof(Skeleton.Mobile.TeldaNex.Droid.DependencyServices.Notifications))]
 
 namespace Skeleton.Mobile.TeldaNex.Droid.DependencyServices
 {

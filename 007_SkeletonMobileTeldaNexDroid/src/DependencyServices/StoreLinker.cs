@@ -5,6 +5,7 @@ using System;
 using Xamarin.Forms;
 using Android.Content;
 using Skeleton.Mobile.TeldaNex.DependencyServices;
+[assembly: Dependency(typeof(Skeleton.Mobile.TeldaNex.Droid.DependencyServices.StoreLinker))]
 
 namespace Skeleton.Mobile.TeldaNex.Droid.DependencyServices
 {

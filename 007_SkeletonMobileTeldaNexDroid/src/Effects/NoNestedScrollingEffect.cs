@@ -14,7 +14,7 @@ using Android.Graphics.Drawables;
 using Xamarin.Forms.Internals;
 using Skeleton.Mobile.TeldaNex.Droid.Effects;
 
-[assembly: ResolutionGroupName("BelleVan")]
+[assembly: ResolutionGroupName("Skeleton")]
 [assembly: ExportEffect(typeof(NoNestedScrollingEffect), nameof(NoNestedScrollingEffect))]
 
 namespace Skeleton.Mobile.TeldaNex.Droid.Effects

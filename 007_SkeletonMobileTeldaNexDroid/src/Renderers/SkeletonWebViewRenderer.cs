@@ -7,6 +7,7 @@ using Skeleton.Mobile.TeldaNex.Controls;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Android.Content;
+[assembly: ExportRenderer(typeof(SkeletonWebView), typeof(Skeleton.Mobile.TeldaNex.Droid.Renderers.SkeletonWebViewRenderer))]
 
 namespace Skeleton.Mobile.TeldaNex.Droid.Renderers
 {

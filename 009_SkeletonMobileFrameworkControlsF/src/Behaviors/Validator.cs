@@ -21,7 +21,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Behaviors
                 if (isValid != value)
                 {
                     isValid = value;
-                    if (ValidityChanged?.CanExecute(null) ?? false)
+                    if (ValidityChanged?.CanExecute(isValid) ?? false)
                     {
                         ValidityChanged.Execute(isValid);
                     }

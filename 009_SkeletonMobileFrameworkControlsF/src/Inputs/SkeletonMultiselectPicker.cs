@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Skeleton.Mobile.Framework.Tools.LINQ;
 
 namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
 {
@@ -160,14 +159,18 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
 
         /// <summary>
         /// Without ItemDisplayBinding the item's ToString() is used, so a null item throws; with a
-        /// binding the current value of s_displayProperty on the picker is returned.
+        /// binding its value on the item is returned.
         /// </summary>
         string GetDisplayMember(object item)
         {
             if (ItemDisplayBinding == null)
                 return item.ToString();
 
-            return (string)GetValue(s_displayProperty);
+            var binding = (Binding)ItemDisplayBinding;
+            SetBinding(s_displayProperty, new Binding(binding.Path, BindingMode.OneWay, binding.Converter, binding.ConverterParameter, binding.StringFormat, item));
+            var display = (string)GetValue(s_displayProperty);
+            RemoveBinding(s_displayProperty);
+            return display;
         }
 
         void OnItemDisplayBindingChanged(BindingBase oldValue, BindingBase newValue)
@@ -253,7 +256,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
         {
             int removeLocation = e.OldStartingIndex < Items.Count ? e.OldStartingIndex : Items.Count;
             foreach (object unused in e.OldItems)
-                ((LockableObservableListWrapper)Items).InternalRemoveAt(removeLocation--);
+                ((LockableObservableListWrapper)Items).InternalRemoveAt(removeLocation);
         }
 
         /// <summary>
@@ -363,7 +366,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
         {
             var selectedIndexes = new List<int>();
             foreach (object item in selectedItems)
-                source.IndexOf(item);
+                selectedIndexes.Add(source.IndexOf(item));
 
             return selectedIndexes;
         }

@@ -57,8 +57,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Files
 
         public override bool ExistsDirectory(string path)
         {
-            string directory = System.IO.Path.GetDirectoryName(path);
-            return context.Assets.List(directory).Length > 0;
+            return context.Assets.List(path).Length > 0;
         }
 
         public override bool Exists(string filePath)

@@ -122,7 +122,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Files
 
             try
             {                
-                using (FileStream writer = System.IO.File.OpenWrite(AbsolutePath))
+                using (FileStream writer = System.IO.File.Create(AbsolutePath))
                 {
                     await Task.Run(() => { writer.Write(data, offset, count); });
                 }
@@ -243,7 +243,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Files
             try { 
                 CreateDirectory();
 
-                using (FileStream writer = new FileStream(AbsolutePath, FileMode.OpenOrCreate, FileAccess.Write))
+                using (FileStream writer = new FileStream(AbsolutePath, FileMode.Create, FileAccess.Write))
                 {
                     await Task.Run(() => { writer.Write(data, offset, count); });
                 }                            
@@ -267,7 +267,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Files
             {                
                 using (FileStream input = System.IO.File.OpenRead(AbsolutePath))
                 {
-                    using (FileStream output = System.IO.File.Open(file.AbsolutePath, FileMode.OpenOrCreate))
+                    using (FileStream output = System.IO.File.Open(file.AbsolutePath, FileMode.Create))
                     {
                         await Task.Run(() => { input.CopyTo(output); });
                     }

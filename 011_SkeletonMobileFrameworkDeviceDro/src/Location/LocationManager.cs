@@ -120,7 +120,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Location
                 Task<Gps> fromNetworkProvider = GetCurrentLocationFromProvider(locationManager, Android.Locations.LocationManager.NetworkProvider, looper, token, milisecondsTimeout);
 
                 // Počkám na dokončení obou tasků
-                await Task.WhenAll(fromGpsProvider, fromNetworkProvider);
+                await Task.WhenAny(Task.WhenAll(fromGpsProvider, fromNetworkProvider)); // a cancelled one is not thrown here, see IsCanceled below
 
                 // Přiřazení výstupu, první je iniciován GPS poskytovatel
                 if (!fromGpsProvider.IsCanceled && fromGpsProvider.Result != null)

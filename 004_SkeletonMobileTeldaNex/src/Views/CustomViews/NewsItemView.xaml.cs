@@ -1,4 +1,3 @@
-using Skeleton.Mobile.TeldaNex.Config.Translate;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -16,7 +16,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
 
         string folder;
 
-        public FileWebRepository(string targetFolder)
+        public FileWebRepository(string targetFolder = null)
         {
             folder = targetFolder;
         }
@@ -39,7 +39,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
                 return String.Empty;
         }
 
-        public async Task<byte[]> GetFileFromUrl(string url, CancellationToken cancellationToken, int timeoutMiliseconds = TimeOut)
+        public async Task<byte[]> GetFileFromUrl(string url, CancellationToken cancellationToken = default, int timeoutMiliseconds = TimeOut)
         {
             byte[] data = null;
             Exception exception = null;

@@ -56,6 +56,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages.TabPageLoading
             {
                 Children.Clear();
             }
+            loadingPage = null;
 
             OnDataLoaded();
         }

@@ -83,8 +83,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Inputs
             if (which == -1)
             {
                 // Choosing the default entry clears all flags and marks the default as selected.
-                selection = Enumerable.Repeat(false, Items.Count).ToList();
-                defaultSelected = true;
+                SetSelectionNoEvent(-1);
             }
             if (selection != null && which < selection.Count && which >= 0)
             {
@@ -340,9 +339,9 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Inputs
             CountSelection();
 
             List<int> selectedIndexes = new List<int>();
-            // The default entry is reported as -1 ahead of any real index, so a picker showing
+            // The default entry is reported as -1 while no item is selected, so a picker showing
             // only its default text returns [-1].
-            if (defaultSelected)
+            if (defaultSelected && !selection.Contains(true))
                 selectedIndexes.Add(-1);
             for (int i = 0; i < Items.Count; i++)
             {

@@ -135,10 +135,11 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Renderers
 
                 if (e.OldItems != null)
                 {
-                    for (int i = 0; i < e.OldItems.Count; i++)
+                    for (int i = e.OldItems.Count - 1; i >= 0; i--)
                     {
                         // Each removed entry is looked up by its old position and then removed
-                        // from the adapter by value.
+                        // from the adapter by value, the last first, so no removal shifts the
+                        // positions still to come.
                         var t = (Java.Lang.Object)adapter.GetItem(e.OldStartingIndex + i);
                         adapter.Remove(t);
                     }
