@@ -64,6 +64,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                 {
                     isForgottenPasswordVisible = value;
                     OnPropertyChanged(nameof(IsForgottenPasswordVisible));
+                    OnPropertyChanged(nameof(InfoText));
                 }
             }
         }

@@ -151,7 +151,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                         }
                     }
 
-                    this.FilteredItems = new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(items.Take(BatchSize));
+                    this.FilteredItems = new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(Filtered().Take(Math.Max(BatchSize, filteredItems.Count)));
                 }
             });
         }
@@ -165,9 +165,16 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                 return new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(this.items);
 
             allLoaded = false;
-            return new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(
-                items.Where((item) => item.Title.IndexOf(this.searchText, StringComparison.CurrentCultureIgnoreCase) >= 0 || item.Perex?.IndexOf(this.searchText, StringComparison.CurrentCultureIgnoreCase) >= 0)
-                .ToList().Take(BatchSize));
+            return new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(Filtered().ToList().Take(BatchSize));
+        }
+
+        /// <summary>
+        /// The items that match the search text; all of them without one.
+        /// </summary>
+        private IEnumerable<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel> Filtered()
+        {
+            return string.IsNullOrEmpty(this.searchText) ? items :
+                items.Where((item) => item.Title.IndexOf(this.searchText, StringComparison.CurrentCultureIgnoreCase) >= 0 || item.Perex?.IndexOf(this.searchText, StringComparison.CurrentCultureIgnoreCase) >= 0);
         }
 
         private async Task GoToDetail(int customPageId, string title)
@@ -206,7 +213,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
         private void LoadMore()
         {
             // načtu se další položky
-            var temp = this.items.Skip(this.filteredItems.Count).Take(BatchSize).ToList();
+            var temp = Filtered().Skip(this.filteredItems.Count).Take(BatchSize).ToList();
 
             // Jsou všechny načteny?
             allLoaded = temp.Count < BatchSize;

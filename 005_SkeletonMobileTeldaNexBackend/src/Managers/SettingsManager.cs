@@ -127,7 +127,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 return DataManager.GetAppLanguage(code);
             }
 
-            return DataManager.GetAppLanguage(code);
+            return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
         }
 
         #region CustomPages

@@ -10,6 +10,7 @@ using Android.Content;
 using Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services;
 using System.Threading.Tasks;
 using System;
+using Skeleton.Mobile.Framework.Error.Log;
 using Skeleton.Mobile.Framework.Data.Configuration;
 using Skeleton.Mobile.TeldaNex.Tools.Notifications;
 using Skeleton.Mobile.TeldaNex.Backend.Configuration;
@@ -71,9 +72,20 @@ namespace Skeleton.Mobile.TeldaNex.Droid.Services
         protected async override Task<TeldaNexNotificationData> LoadNotificationData(RemoteMessage data)
         {
             var iNotificationData = await base.LoadNotificationData(data);
+            if (iNotificationData == null)
+                return null;
+            int iValue;
 
-            // MessageType is read without a key check, unlike ObjectId below.
-            iNotificationData.MessageType = NotificationFactory.ParseMessageType(data.Data["MessageType"]); int iValue;
+            // A message without a known MessageType is logged and dropped, like one without an ID.
+            try
+            {
+                iNotificationData.MessageType = NotificationFactory.ParseMessageType(data.Data["MessageType"]);
+            }
+            catch (Exception e)
+            {
+                await ErrorLog.Instance.AddExceptionRecord(true, "Bad notification format exception", e);
+                return null;
+            }
 
             // ObjectId is optional: "42" gives EntityId 42, while a missing key or a value such as
             // "abc" gives null.

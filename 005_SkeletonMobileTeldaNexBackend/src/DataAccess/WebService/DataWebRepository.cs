@@ -24,7 +24,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
                "DataWebRepository.ApplicationPublic - SendGetRequest");
             WSResult result = await SendGetRequest<WSResult>("ApplicationPublic", $"?Key={ProjectKey}&Lang={lang.Code}" + (LastLoaded == DateTime.MinValue ? string.Empty : $"&Date={LastLoaded.ToString("o")}"));
 
-            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result.ToString(), "", "DataWebRepository.ApplicationPublic finished");
+            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result?.ToString(), "", "DataWebRepository.ApplicationPublic finished");
             return result;
         }
 
@@ -43,7 +43,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
                 result = await SendGetRequest<List<CustomPageResult>>("custompage", $"?Key={projectKey}&Lang={lang}");
             }
 
-            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result.ToString(), "", "DataWebRepository.CustomPages finished");
+            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result?.ToString(), "", "DataWebRepository.CustomPages finished");
             return result;
         }
 
@@ -62,7 +62,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
                 result = await SendGetRequest<List<NewsResult>>("news", $"?Key={projectKey}&Lang={lang}");
             }
 
-            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result.ToString(), "", "DataWebRepository.News finished");
+            ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, result?.ToString(), "", "DataWebRepository.News finished");
             return result;
         }
     }
