@@ -40,7 +40,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid
             this.context = context;
             settings = new Settings(context);
             dialogs = new AndroidDialogs(context);
-            appManager = new AndroidAppManager(appAssembly);
+            appManager = new AndroidAppManager(context, appAssembly);
             displayMeasures = new AndroidDisplayMeasures(context);
             networkManager = new NetworkManager(context);
             InAppFileManager = new InAppFileManager(context);
@@ -151,15 +151,19 @@ namespace Skeleton.Mobile.Framework.Device.Droid
 
     internal class AndroidAppManager : AbsAppManager
     {
+        private readonly Context context;
         private readonly Assembly appAssembly;
 
-        public AndroidAppManager(Assembly appAssembly)
+        public AndroidAppManager(Context context, Assembly appAssembly)
         {
+            this.context = context.ApplicationContext;
             this.appAssembly = appAssembly;
         }
 
-        public override string Version => appAssembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion
-            ?? appAssembly.GetName().Version.ToString();
+        /// <summary>
+        /// The versionName of the app's package.
+        /// </summary>
+        public override string Version => context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
 
         public override string AppSignature => $"{appAssembly.GetName().Name} {Version}; Android {Android.OS.Build.VERSION.SdkInt}";
     }

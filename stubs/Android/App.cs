@@ -68,8 +68,10 @@ namespace Android.App
             }
         }
 
-        // The package name (Context.PackageName); by default the entry assembly's name in lower case.
-        public static string Package { get; set; } = (Assembly.GetEntryAssembly()?.GetName().Name ?? "app").ToLowerInvariant();
+        // The package name (Context.PackageName); by default the one of the app's manifest next to the
+        // program, else the entry assembly's name in lower case.
+        public static string Package { get; set; } = (string)Android.Content.PM.PackageManager.Manifests().FirstOrDefault()?.Attribute("package")
+            ?? (Assembly.GetEntryAssembly()?.GetName().Name ?? "app").ToLowerInvariant();
 
         // Every intent passed to StartActivity, in order.
         public static IReadOnlyList<Intent> StartedIntents

@@ -34,6 +34,8 @@ namespace Android.Content
 
         public string PackageName => Application.Package;
 
+        public Android.Content.PM.PackageManager PackageManager => new Android.Content.PM.PackageManager();
+
         public virtual Context ApplicationContext => Application.Context;
 
         public Resources Resources => Resources.Instance;
@@ -345,6 +347,39 @@ namespace Android.Util
 
 namespace Android.Content.PM
 {
+    // The installed package is the app whose AndroidManifest.xml lies in Resources/ next to the program.
+    public class PackageManager : Java.Lang.Object
+    {
+        public PackageInfo GetPackageInfo(string packageName, int flags)
+        {
+            var manifest = Manifests().FirstOrDefault(m => (string)m.Attribute("package") == packageName)
+                ?? throw new NameNotFoundException(packageName);
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            return new PackageInfo { PackageName = packageName, VersionName = (string)manifest.Attribute(android + "versionName") };
+        }
+
+        internal static IEnumerable<XElement> Manifests()
+        {
+            var root = Path.Combine(AppContext.BaseDirectory, "Resources");
+            return Directory.Exists(root)
+                ? Directory.EnumerateFiles(root, "AndroidManifest.xml", SearchOption.AllDirectories).Select(f => XDocument.Load(f).Root)
+                : Enumerable.Empty<XElement>();
+        }
+
+        public class NameNotFoundException : Java.Lang.Exception
+        {
+            public NameNotFoundException(string name) : base(name)
+            {
+            }
+        }
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+    }
+
     [Flags]
     public enum ConfigChanges
     {

@@ -169,7 +169,7 @@ namespace TeldaNex.Tests.Droid
                 // The same version keeps the choice; another version starts again from the default.
                 _ = new DroidDevice(Application.Context, GetType().Assembly);
                 Assert.Equal(0, notification.SelectedWebServiceID);
-                _ = new DroidDevice(Application.Context, typeof(FactAttribute).Assembly);
+                TestDevice.Shared.Settings.SetVariable("0.9", "SFM.WebServiceConfiguration.CurrentAppVersionKey.NotificationWebServiceKey_1");
                 Assert.Equal(1, notification.SelectedWebServiceID);
                 Assert.Equal("Production", notification.SelectedWebService.DisplayName);
             }
