@@ -14,5 +14,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Models
         public string ProjectName { get; set; }
         public int HomepageId { get; set; }
         public int? LoggedHomepageId { get; set; }
+        public string Email { get; set; }
+        public string Web { get; set; }
     }
 }

@@ -56,7 +56,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                     ? await manager.PrivateTypes() : await manager.PublicTypes();
                 IsLanguagesVisible = Languages.Count > 1;
                 IsPushNotificationNewsVisible = BackendConfigurationFactory.IsNotificationsEnabled
-                    && list.Any(item => item.ItemType == MenuItemType.CustomPagesNews);
+                    && list.Any(item => item.ItemType == MenuItemType.NewNews);
             }
 
             return success;

@@ -7,7 +7,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Configuration
     public static class BackendConfigurationFactory
     {
         public static string ProjectKey { get; } = "YOUR_PROJECT_KEY";
-        public static bool IsLoginEnabled => false;
+        public static bool IsLoginEnabled => true;
         public static string AppleAppId => "";
         public static string NotificationClientId => "YOUR_NOTIFICATION_CLIENT_ID";
         public static bool IsNotificationsEnabled => true;

@@ -443,6 +443,8 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 {
                     ProjectName = configuration.ProjectName,
                     ForgottenPasswordLink = configuration.ForgottenPasswordLink,
+                    Email = configuration.Email,
+                    Web = configuration.Web,
                     PrivateUpdateTimeout = TimeSpan.FromMinutes(configuration.PrivateUpdateTimeoutMinutes),
                     PublicUpdateTimeout = TimeSpan.FromMinutes(configuration.PublicUpdateTimeoutMinutes),
                     CustomPagesUpdateTimeout = TimeSpan.FromMinutes(configuration.CustomPagesUpdateTimeoutMinutes),

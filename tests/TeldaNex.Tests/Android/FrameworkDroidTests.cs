@@ -159,6 +159,8 @@ namespace TeldaNex.Tests.Droid
             var notification = factory.NotificationServiceConfiguration;
             try
             {
+                // A read records this version (the settings may have been cleared by another test).
+                Assert.Equal(1, notification.SelectedWebServiceID);
                 notification.SelectedWebServiceID = 0;
                 Assert.Equal("Test", notification.SelectedWebService.DisplayName);
                 Assert.Throws<ArgumentOutOfRangeException>(() => notification.SelectedWebServiceID = 7);

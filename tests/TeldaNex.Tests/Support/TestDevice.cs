@@ -11,6 +11,7 @@ namespace TeldaNex.Tests.Support
     public static class TestDevice
     {
         private static Skeleton.Mobile.Framework.Device.Droid.Device shared;
+        private static string folder;
 
         /// <summary>
         /// One device for the whole run, so ErrorLog and the cached configurations stay on it.
@@ -21,8 +22,13 @@ namespace TeldaNex.Tests.Support
             {
                 if (shared == null)
                 {
-                    Android.App.Application.DeviceDirectory = Directory.CreateTempSubdirectory("teldanex-device-").FullName;
+                    folder = Directory.CreateTempSubdirectory("teldanex-device-").FullName;
+                    Android.App.Application.DeviceDirectory = folder;
                     shared = new Skeleton.Mobile.Framework.Device.Droid.Device(Android.App.Application.Context, typeof(TestDevice).Assembly);
+                }
+                else if (Android.App.Application.DeviceDirectory != folder)
+                {
+                    Android.App.Application.DeviceDirectory = folder;
                 }
                 Skeleton.Mobile.Framework.Device.Device.Instance = shared;
                 return shared;
