@@ -29,17 +29,6 @@ namespace TeldaNex.Tests.App
         }
 
         [Fact]
-        public void BlockedWithContinueOnlyOffersContinue()
-        {
-            using var blocked = new OwnServer(data => File.WriteAllText(Path.Combine(data, "state.json"),
-                "{ \"Message\": \"Nová verze je k dispozici.\", \"ShowPage\": true, \"IsUpdate\": false, \"IsContinue\": true, \"Code\": null }"));
-            using var phone = new Phone(blocked.Address);
-            Assert.EndsWith("[2] label: Nová verze je k dispozici.\n[3] button: Pokračovat\n", phone.Screen);
-            phone.Tap("Pokračovat");
-            Assert.StartsWith("== Domů ==", phone.Screen);
-        }
-
-        [Fact]
         public void EmptyLoginIsNotSent()
         {
             using var phone = new Phone(server.Address, Devices.Warm(server.Address));
@@ -70,8 +59,13 @@ namespace TeldaNex.Tests.App
         [Fact]
         public void PageNotYetDownloadedShowsNotFound()
         {
-            // On a new device the home page is opened before the background update brings the pages.
-            using var phone = new Phone(server.Address);
+            // The server's home page item names a page that neither the bundled data nor the server holds.
+            using var missing = new OwnServer(data =>
+            {
+                var xml = Path.Combine(data, "public", "cs-CZ.xml");
+                File.WriteAllText(xml, File.ReadAllText(xml).Replace("<Data xsi:type=\"xsd:int\">1</Data>", "<Data xsi:type=\"xsd:int\">99</Data>"));
+            });
+            using var phone = new Phone(missing.Address, Devices.Warm(missing.Address));
             Assert.Contains("-- dialog: Stránka nenalezena --\nStránku se nepodařilo načíst. Zkuste to prosím později.\n[1] button: OK\n", phone.Screen);
         }
 

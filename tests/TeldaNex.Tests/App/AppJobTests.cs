@@ -25,19 +25,15 @@ namespace TeldaNex.Tests.App
         [Fact]
         public void A1_StartShowsSplashThenRootPageAndUpdatesInTheBackground()
         {
-            string device;
-            using (var phone = new Phone(server.Address))
-            {
-                device = phone.Device;
-                Assert.Contains("== SplashScreenPage ==\n(loading)\n", phone.Output);
-                if (phone.Screen.Contains("-- dialog: Stránka nenalezena --"))
-                    phone.Tap("OK");
-                Assert.StartsWith("== Domů ==", phone.Screen);
-                phone.Do("menu");
-                Assert.Contains("[2] item (selected): <f015> | Domů\n[3] item: <f0b1> | Služby\n[4] item: <f095> | Kontakt\n[5] item: <f1ea> | Novinky", phone.Screen);
-            }
-            using (var again = new Phone(server.Address, device))
-                Assert.Contains("  Vítejte v ukázkové aplikaci.", again.Screen);
+            using var phone = new Phone(server.Address);
+            Assert.Contains("== SplashScreenPage ==\n(loading)\n", phone.Output);
+            Assert.StartsWith("== Domů ==\n  Vítejte\n  Vítejte v ukázkové aplikaci.", phone.Screen);
+            Assert.DoesNotContain("-- dialog:", phone.Screen);
+            phone.Do("menu");
+            Assert.Contains("[2] item (selected): <f015> | Domů\n[3] item: <f0b1> | Služby\n[4] item: <f095> | Kontakt\n[5] item: <f1ea> | Novinky", phone.Screen);
+            // The background update brought what only the server holds: custom page 4 and the news pages.
+            Assert.True(File.Exists(Path.Combine(phone.Device, "files", "custompages", "cs-CZ", "id4", "index.html")));
+            Assert.True(File.Exists(Path.Combine(phone.Device, "files", "newsCustomPages", "cs-CZ", "id101", "index.html")));
         }
 
         [Fact]
@@ -273,7 +269,7 @@ namespace TeldaNex.Tests.App
 
     /// <summary>
     /// A server of the tests' own whose data has more: 12 news items and a menu item of a type the app's
-    /// menu cannot open (CustomPagesNews).
+    /// menu cannot open (OverviewPage).
     /// </summary>
     public sealed class RichServer : System.IDisposable
     {
@@ -281,7 +277,7 @@ namespace TeldaNex.Tests.App
         {
             var xml = Path.Combine(data, "public", "cs-CZ.xml");
             File.WriteAllText(xml, File.ReadAllText(xml)
-                .Replace("  </MenuItems>", "    <MenuItemData><Title>Upozornění</Title><Icon>&#xf0f3;</Icon><ItemType>CustomPagesNews</ItemType>"
+                .Replace("  </MenuItems>", "    <MenuItemData><Title>Upozornění</Title><Icon>&#xf0f3;</Icon><ItemType>OverviewPage</ItemType>"
                     + "<FontFamily>FontAwesomeSolid</FontFamily><Order>9</Order><ItemId>20</ItemId></MenuItemData>\n  </MenuItems>"));
             var news = Path.Combine(data, "news.json");
             File.WriteAllText(news, File.ReadAllText(news).TrimEnd().TrimEnd(']') + string.Concat(Enumerable.Range(4, 9).Select(i =>
