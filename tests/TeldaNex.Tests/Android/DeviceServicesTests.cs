@@ -20,23 +20,9 @@ using Skeleton.Mobile.Framework.Device.Network;
 using TeldaNex.Tests.Support;
 using Xunit;
 using CoreDevice = Skeleton.Mobile.Framework.Device.Device;
-using Fused = Skeleton.Mobile.Framework.Device.Droid.FusedLocation;
 using Gps = Skeleton.Mobile.Framework.Device.Location.Gps;
 using LocationProvider = Skeleton.Mobile.Framework.Device.Location.LocationProvider;
 using LocationManager = Android.Locations.LocationManager;
-
-namespace Skeleton.Mobile.Framework.Device.Droid
-{
-    // Test double for the optional Google Play fused provider, which the location manager looks up by this name.
-    public class FusedLocation : Location.IFusedLocation
-    {
-        public static Gps Fix;
-
-        public bool IsGooglePlayServicesInstalled(Context context) => Fix != null;
-
-        public Task<Gps> GetLocation(Context context, CancellationToken token, int timeout) => Task.FromResult(Fix);
-    }
-}
 
 namespace TeldaNex.Tests.Droid
 {
@@ -164,8 +150,20 @@ namespace TeldaNex.Tests.Droid
         {
             var location = TestDevice.Shared.LocationManager;
             var prague = new Location(LocationManager.GpsProvider) { Latitude = 50.087, Longitude = 14.421 };
+            var playServicesMissing = System.IO.Path.Combine(Application.DeviceDirectory, "gms", "missing");
             try
             {
+                // With Google Play services installed the fused provider answers; a position of 0,0 counts as none.
+                LocationManager.SetCurrentLocation(LocationManager.NetworkProvider, new Location(LocationManager.NetworkProvider) { Latitude = 48.2, Longitude = 16.37 });
+                Assert.Equal(48.2, (await location.GetCurrentLocation(CancellationToken.None)).Latitude);
+                LocationManager.SetCurrentLocation(LocationManager.NetworkProvider, new Location(LocationManager.NetworkProvider));
+                Assert.Null(await location.GetFusedLocation(CancellationToken.None));
+                LocationManager.SetCurrentLocation(LocationManager.NetworkProvider, null);
+                Assert.Null(await location.GetFusedLocation(CancellationToken.None, 100));
+
+                // Without them the native providers answer.
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(playServicesMissing));
+                System.IO.File.WriteAllText(playServicesMissing, "");
                 LocationManager.SetCurrentLocation(LocationManager.GpsProvider, prague);
                 LocationManager.SetCurrentLocation(LocationManager.NetworkProvider, new Location(LocationManager.NetworkProvider) { Latitude = 49.195, Longitude = 16.608 });
                 var gps = await location.GetCurrentLocation(CancellationToken.None);
@@ -174,13 +172,6 @@ namespace TeldaNex.Tests.Droid
                 Assert.Equal((49.195, LocationProvider.Network), (network.Latitude, network.Provider));
                 Assert.Equal(50.087, (await location.GetCurrentGpsLocation(CancellationToken.None, 1000)).Latitude);
                 Assert.InRange(location.DistanceBetweenPoints(gps, new Gps { Latitude = 49.195, Longitude = 16.608 }), 180000, 190000);
-
-                // With the fused provider installed it answers; a position of 0,0 counts as none.
-                Fused.Fix = new Gps { Latitude = 48.2, Longitude = 16.37 };
-                Assert.Equal(48.2, (await location.GetCurrentLocation(CancellationToken.None)).Latitude);
-                Fused.Fix = new Gps();
-                Assert.Null(await location.GetFusedLocation(CancellationToken.None));
-                Fused.Fix = null;
 
                 // Without a current fix: the last known position after a timeout, nothing after a cancel.
                 LocationManager.SetCurrentLocation(LocationManager.GpsProvider, null);
@@ -194,7 +185,7 @@ namespace TeldaNex.Tests.Droid
             }
             finally
             {
-                Fused.Fix = null;
+                System.IO.File.Delete(playServicesMissing);
                 LocationManager.SetProviderEnabled(LocationManager.NetworkProvider, true);
                 LocationManager.SetLastKnownLocation(LocationManager.GpsProvider, null);
                 LocationManager.SetLastKnownLocation(LocationManager.NetworkProvider, null);
