@@ -37,6 +37,5 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Models
         NewNews,
         OverviewPage,
         Search,
-        CustomPagesNews,
     }
 }

@@ -16,4 +16,3 @@ using System.Runtime.CompilerServices;
 //The assembly version has the format "{Major}.{Minor}.{Build}.{Revision}".
 
 [assembly: AssemblyVersion("1.0.0.0")]
-[assembly: InternalsVisibleTo("TeldaNex.Tests")]

@@ -35,7 +35,7 @@ namespace StubServer
         static WSResult XmlResult(HttpRequest request, string folder, string name, string date)
         {
             string file = Path.Combine(Store.DataDir, folder, name);
-            if (!Store.IsName(name) || !File.Exists(file))
+            if (!File.Exists(file))
             {
                 return new WSResult(false, null, null, 404, $"Data \"{name}\" nejsou k dispozici.");
             }

@@ -32,11 +32,6 @@ namespace StubServer
             return $"{request.Scheme}://{request.Host}";
         }
 
-        public static bool IsName(string value)
-        {
-            return !string.IsNullOrEmpty(value) && value == Path.GetFileName(value) && value != "..";
-        }
-
         // Dates go out without offset, to the second.
         public static DateTime Seconds(DateTime date)
         {

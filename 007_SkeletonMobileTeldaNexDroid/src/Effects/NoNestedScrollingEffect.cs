@@ -1,5 +1,5 @@
 /*
- * Effect that turns off nested scrolling on an Android ListView, registered under the BelleVan
+ * Effect that turns off nested scrolling on an Android ListView, registered under the Skeleton
  * group by its class name.
  */
 using System;

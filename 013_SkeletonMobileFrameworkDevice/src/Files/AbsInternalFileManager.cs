@@ -13,10 +13,8 @@ namespace Skeleton.Mobile.Framework.Device.Files
     {
         protected AbsInternalFileManager(string filePath)
         {
-            RelativePath = filePath;
         }
 
-        public string RelativePath { get; }
         public string AbsolutePath { get; protected set; }
 
         public abstract Task WriteLineToFile(string line);

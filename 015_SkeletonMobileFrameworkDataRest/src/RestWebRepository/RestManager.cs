@@ -30,17 +30,14 @@ namespace Skeleton.Mobile.Framework.Data.Rest.RestWebRepository
 
         private readonly string baseAddress;
         private readonly string controllerUrl;
-        private readonly object headers;
 
         /// <summary>
-        /// controllerUrl is put between the base address and every method; the public properties
-        /// of headers (when given) are sent as request headers.
+        /// controllerUrl is put between the base address and every method.
         /// </summary>
         public RestManager(string baseAddress, string controllerUrl, object headers = null)
         {
             this.baseAddress = baseAddress;
             this.controllerUrl = controllerUrl ?? string.Empty;
-            this.headers = headers;
         }
 
         /// <summary>
@@ -54,16 +51,7 @@ namespace Skeleton.Mobile.Framework.Data.Rest.RestWebRepository
 
             using (var client = await HttpClientStorage.GetSafetyHttpClient(TimeoutSeconds))
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, url);
-                if (headers != null)
-                {
-                    foreach (var property in headers.GetType().GetProperties())
-                    {
-                        request.Headers.TryAddWithoutValidation(property.Name, property.GetValue(headers)?.ToString());
-                    }
-                }
-
-                HttpResponseMessage response = await client.Client.SendAsync(request, cancellationToken);
+                HttpResponseMessage response = await client.Client.GetAsync(url, cancellationToken);
                 content = response.Content == null ? string.Empty : await response.Content.ReadAsStringAsync();
                 await ErrorLog.Instance.AddRecord(ErrorTypes.Info, withoutOutput ? string.Empty : content, "RestManager.SendGetRequest", $"GET {url} - {(int)response.StatusCode}");
 

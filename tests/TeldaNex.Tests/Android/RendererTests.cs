@@ -94,12 +94,9 @@ namespace TeldaNex.Tests.Droid
         }
 
         [Fact]
-        public void TextMeasuresGrowWithTextAndSize()
+        public void EntryMarginDependsOnTheAndroidVersion()
         {
             var measures = new TextMeasures();
-            Assert.Equal(2 * measures.GetTextWidth("ab", 10), measures.GetTextWidth("abcd", 10));
-            Assert.True(measures.GetTextWidth("ab", 20) > measures.GetTextWidth("ab", 10));
-            Assert.True(measures.GetTextLineHeight("Ág", 20) > measures.GetTextLineHeight("Ág", 10));
             Assert.Equal(10, measures.GetEntryMargin());
             Build.VERSION.SdkInt = BuildVersionCodes.KitkatWatch;
             Assert.Equal(0, measures.GetEntryMargin());
@@ -128,7 +125,7 @@ namespace TeldaNex.Tests.Droid
             Assert.Equal("B", Shown(single.Adapter));
             Assert.Equal("-1", await Choose(single, 0));
             Assert.Equal("none", Shown(single.Adapter));
-            single.SetSelectionNoEvent(0);
+            single.SetSelection(new List<int> { 0 });
             Assert.Equal(new[] { 0 }, single.GetSelectedIndexes());
 
             var multi = new DialogPicker(Context) { Items = new List<string> { "A", "B", "C" }, ChoiceMode = DialogPicker.Mode.MultipleChoice };

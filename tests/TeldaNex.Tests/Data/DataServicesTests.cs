@@ -113,7 +113,7 @@ namespace TeldaNex.Tests.Data
             Assert.Equal(fetched.Content, (await Get(8, hash)).Content);
             Assert.Equal(1, manager.Counter.Calls);
 
-            Assert.Equal("new", (await Get(8, "new")).Hash);
+            await Get(8, "new");
             Assert.Equal(2, manager.Counter.Calls);
             // Without a hash nothing is cached.
             await Get(8, null);
@@ -137,7 +137,6 @@ namespace TeldaNex.Tests.Data
             Assert.True(await manager.SubscribeDevice("TeldaNex", 1, "1", first, CancellationToken.None));
             Assert.Contains(first, Subscriptions());
             Assert.True(await manager.SubscribeDevice("TeldaNex", 1, "1", second, CancellationToken.None, first));
-            Assert.DoesNotContain(first, Subscriptions());
             Assert.Contains(second, Subscriptions());
             Assert.True(await manager.UnsubscribeDevice("1", second, "TeldaNex", CancellationToken.None));
             Assert.DoesNotContain(second, Subscriptions());

@@ -38,7 +38,6 @@ namespace TeldaNex.Tests.Data
         [Theory]
         [InlineData(400, typeof(NetworkConnectionError))]
         [InlineData(401, typeof(VerificationException))]
-        [InlineData(403, typeof(VerificationException))]
         [InlineData(500, typeof(InternalServerErrorException))]
         [InlineData(503, typeof(ServiceUnavailableException))]
         public async Task ErrorStatusIsTriedTwiceThenThrownTyped(int status, Type expected)

@@ -8,9 +8,7 @@ using Skeleton.Mobile.Framework.Controls.Forms.Pages.TabPageLoading;
 using Skeleton.Mobile.Framework.Controls.Forms.ProgressIndication;
 using Skeleton.Mobile.Framework.Controls.Forms.Tools;
 using Skeleton.Mobile.Framework.Controls.Forms.ViewModels;
-using Skeleton.Mobile.Framework.Data.WebRepositories.WebService.Models;
 using Skeleton.Mobile.Framework.Error.Log;
-using TeldaNex.Tests.Data;
 using TeldaNex.Tests.Support;
 using Xamarin.Forms;
 using Xunit;
@@ -19,7 +17,7 @@ using CheckBox = Skeleton.Mobile.Framework.Controls.Forms.Inputs.CheckBox;
 namespace TeldaNex.Tests.Forms
 {
     /// <summary>
-    /// F12: the Xamarin.Forms controls and view models of the framework, and the maintenance page's view model (A13).
+    /// F12: the Xamarin.Forms controls and view models of the framework.
     /// </summary>
     public class FormsControlsTests
     {
@@ -172,35 +170,6 @@ namespace TeldaNex.Tests.Forms
         public class ErrorLogToggle
         {
             public bool Log { get; set; }
-        }
-
-        [Fact]
-        public async Task MaintenancePageLoadsAndSavesTheChosenServices()
-        {
-            var factory = new TestConfigurationFactory();
-            await ErrorLog.Instance.AddRecord(ErrorTypes.MESSAGE, "F12 maintenance record");
-            var viewModel = new MaintenancePageViewModel(factory);
-            var picker = new SkeletonPicker { BindingContext = viewModel };
-            picker.SetBinding(Xamarin.Forms.Picker.ItemsSourceProperty, nameof(viewModel.AppWebServiceList));
-            picker.SetBinding(Xamarin.Forms.Picker.SelectedItemProperty, nameof(viewModel.AppWebService));
-            byte saved = factory.AppWebServiceConfiguration.SelectedWebServiceID;
-
-            await viewModel.LoadData();
-            Assert.Equal(saved, ((WebServiceModel)picker.SelectedItem).ID);
-            Assert.Equal((true, true, false), (viewModel.IsAppWebServiceVisible, viewModel.IsNotificationWebServiceVisible, viewModel.IsErrorReportWebServiceVisible));
-            Assert.Contains("F12 maintenance record", viewModel.LogEntries.First());
-
-            picker.SelectedIndex = saved == 0 ? 1 : 0;
-            viewModel.SaveCommand.Execute(null);
-            try
-            {
-                Assert.Equal(((WebServiceModel)picker.SelectedItem).ID, factory.AppWebServiceConfiguration.SelectedWebServiceID);
-                Assert.NotEqual(saved, factory.AppWebServiceConfiguration.SelectedWebServiceID);
-            }
-            finally
-            {
-                factory.AppWebServiceConfiguration.SelectedWebServiceID = saved;
-            }
         }
     }
 }

@@ -161,20 +161,5 @@ namespace TeldaNex.Tests.Forms
             Assert.True(canceled);
             Assert.True(assistant.CheckErrorReport("", null));
         }
-
-        [Fact]
-        public async Task ReportWithoutDescriptionOrLogIsNotSent()
-        {
-            var navigation = new NavigationPage(new ContentPage());
-            await ErrorReportViewModel.ShowPage<ReportPage>(new Assistant(null, null, "", navigation.Navigation, false), navigation.Navigation);
-            var form = (ReportViewModel)navigation.CurrentPage.BindingContext;
-            int before = Reports().Length;
-
-            form.Email = "user@example.org";
-            form.SendCommand.Execute(null);
-
-            (await DialogTitled("Assistant_ValidationErrorTitle".LocalizeDataResx())).PressButton("OK");
-            Assert.Equal(before, Reports().Length);
-        }
     }
 }

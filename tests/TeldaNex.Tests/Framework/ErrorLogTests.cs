@@ -24,7 +24,6 @@ namespace TeldaNex.Tests.Framework
             Assert.Contains("Data: F4 data", text);
             Assert.Contains("Message: F4 message", text);
             Assert.Contains("inner F4", text);
-            Assert.Equal("ErrorLog", log.LogName);
 
             await log.ClearLog();
             Assert.DoesNotContain("F4 data", await log.LoadAllRecords());

@@ -27,7 +27,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Inputs
 {
     public delegate void SelectionChangedHandler(object sender, SelectionChangedEventArgs e);
 
-    class Picker : Android.Widget.Spinner, IDialogInterfaceOnMultiChoiceClickListener, IDialogInterfaceOnClickListener
+    public class Picker : Android.Widget.Spinner, IDialogInterfaceOnMultiChoiceClickListener, IDialogInterfaceOnClickListener
     {
         public Picker(Context context) : base(context)
         {
