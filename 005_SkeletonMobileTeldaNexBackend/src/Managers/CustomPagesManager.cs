@@ -69,7 +69,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             {
                 await semaphoreCustomPages.WaitAsync();
 
-                ZipArchive zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read);
+                using ZipArchive zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read);
                 List<ZipArchiveEntry> fileEntries = zip.Entries.Where(x => !string.IsNullOrWhiteSpace(x.Name)).ToList();
 
                 string customPagePath = Path.Combine(CustomPagesFolder, lang, $"id{id}");
@@ -91,8 +91,9 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                         continue;
 
                     using (MemoryStream ms = new MemoryStream())
+                    using (Stream entryStream = fileEntry.Open())
                     {
-                        fileEntry.Open().CopyTo(ms);
+                        entryStream.CopyTo(ms);
                         await Device.Instance.GetInternalFileManager(fileName).CreateAndWriteBytes(ms.ToArray());
                     }
                 }

@@ -95,6 +95,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
         {
             try
             {
+                await semaphoreConfiguration.WaitAsync();
                 await semaphoreData.WaitAsync();
 
                 PublicData = null;
@@ -103,6 +104,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             finally
             {
                 semaphoreData.Release();
+                semaphoreConfiguration.Release();
             }
         }
 
@@ -231,12 +233,12 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
         {
             try
             {
-                await semaphoreData.WaitAsync();
+                await semaphoreAccount.WaitAsync();
                 PrivateData = null;
             }
             finally
             {
-                semaphoreData.Release();
+                semaphoreAccount.Release();
             }
         }
 

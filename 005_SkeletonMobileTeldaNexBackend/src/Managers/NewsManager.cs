@@ -162,7 +162,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             {
                 await semaphoreNews.WaitAsync();
             
-                var archive = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read);
+                using var archive = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read);
 
                 List<ZipArchiveEntry> fileEntries = archive.Entries.Where(x => !String.IsNullOrWhiteSpace(x.Name)).ToList();
 
@@ -187,8 +187,9 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                     String saveFilePath = Path.Combine(newsCustomPagePath, zipArchiveEntry.FullName);
 
                     using (var mso = new MemoryStream())
+                    using (var entryStream = zipArchiveEntry.Open())
                     {
-                        zipArchiveEntry.Open().CopyTo(mso);
+                        entryStream.CopyTo(mso);
                         await Device.Instance.GetInternalFileManager(saveFilePath).CreateAndWriteBytes(mso.ToArray());
                     }
                 }

@@ -95,7 +95,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             }
             else
             {
-                return DataManager.GetAppLanguage(code);
+                return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             }
             else
             {
-                return DataManager.GetAppLanguage(code);
+                return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
             }
 
             return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);

@@ -128,7 +128,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                     //Save new credentials
                     string savedLogin = AccountStorage.UserName;
                     string savedPassword = AccountStorage.Password;
-                    if (String.IsNullOrEmpty(savedLogin) || String.IsNullOrEmpty(savedPassword))
+                    if (savedLogin != login || savedPassword != password)
                     {
                         AccountStorage.SaveCredentials(login, password);
                     }

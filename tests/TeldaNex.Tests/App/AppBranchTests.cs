@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using TeldaNex.Tests.Support;
 using Xunit;
 
@@ -67,6 +68,16 @@ namespace TeldaNex.Tests.App
             });
             using var phone = new Phone(missing.Address, Devices.Warm(missing.Address));
             Assert.Contains("-- dialog: Stránka nenalezena --\nStránku se nepodařilo načíst. Zkuste to prosím později.\n[1] button: OK\n", phone.Screen);
+        }
+
+        [Fact]
+        public void SavedLanguageNoLongerInTheDataFallsBackToTheDefault()
+        {
+            var device = Devices.Warm(server.Address);
+            var preferences = Directory.GetFiles(Path.Combine(device, "shared_prefs")).Single();
+            File.WriteAllText(preferences, File.ReadAllText(preferences).Replace("[\"string\",\"cs-CZ\"]", "[\"string\",\"de-DE\"]"));
+            using var phone = new Phone(server.Address, device);
+            Assert.StartsWith("== Domů ==\n  Vítejte\n", phone.Screen);
         }
 
         [Fact]

@@ -119,9 +119,13 @@ namespace TeldaNex.Tests.App
         [Fact]
         public void A8_LoginBringsPrivateMenuAndIsKeptForTheNextStart()
         {
-            using (var phone = LoggedIn(server.Address))
+            // Credentials kept from before the password changed give way to the ones that log in.
+            var device = Devices.Warm(server.Address);
+            File.WriteAllText(Path.Combine(device, "accounts.json"), "{\"YOUR_PROJECT_KEY\":[{\"Username\":\"jnovak\",\"Properties\":{\"Password\":\"stare\"}}]}");
+            using (var phone = LoggedIn(server.Address, device))
             {
                 Assert.StartsWith("== Pro členy ==\n  Pro členy\n", phone.Screen);
+                Assert.Contains("heslo123", File.ReadAllText(Path.Combine(device, "accounts.json")));
                 phone.Do("menu");
                 Assert.Contains("label (tap): Jan Novák\n[3] item (selected): <f007> | Pro členy\n[4] item: <f015> | Domů", phone.Screen);
                 Assert.DoesNotContain("Přihlášení", phone.Screen);
@@ -253,9 +257,9 @@ namespace TeldaNex.Tests.App
             Assert.Equal(3, ME.Leolin.Shortcutbadger.ShortcutBadger.Count);
         }
 
-        internal static Phone LoggedIn(string server)
+        internal static Phone LoggedIn(string server, string device = null)
         {
-            var phone = new Phone(server, Devices.Warm(server));
+            var phone = new Phone(server, device ?? Devices.Warm(server));
             phone.Do("menu");
             phone.Tap("Přihlášení");
             phone.Type("E-mail", "jnovak");

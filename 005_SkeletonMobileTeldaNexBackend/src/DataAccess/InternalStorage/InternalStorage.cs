@@ -56,7 +56,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.InternalStorage
             AbsInternalFileManager dataManager = Device.Instance.GetInternalFileManager(newFile);
             if (!dataManager.Exists())
             {
-                Stream localDataStream = typeof(InternalStorage).GetTypeInfo().Assembly.GetManifestResourceStream(assetsFile);
+                using Stream localDataStream = typeof(InternalStorage).GetTypeInfo().Assembly.GetManifestResourceStream(assetsFile);
                 await dataManager.CreateAndWriteBytes(localDataStream.GetByteArray());
             }
         }

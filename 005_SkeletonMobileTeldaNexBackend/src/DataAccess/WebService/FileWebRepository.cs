@@ -55,6 +55,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
                         retryCounter++;
                         exception = null;
                         var response = await client.Client.GetAsync(url, cancellationToken);
+                        response.EnsureSuccessStatusCode();
                         data = await response.Content?.ReadAsByteArrayAsync();
                     }
                     catch (Exception e)
@@ -87,7 +88,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
         {
             if (!String.IsNullOrEmpty(url))
             {
-                string extension = GetImageExtension(url);
+                string extension = GetImageExtension(url).TrimStart('.');
                 return string.Format("{0}.{1}", ID, extension);
             }
             else
@@ -112,6 +113,8 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
             if (!String.IsNullOrEmpty(url))
             {
                 int iBegin = url.IndexOf("ID=");
+                if (iBegin == -1)
+                    return string.Format("{0}.{1}", System.IO.Path.GetFileNameWithoutExtension(url.Split('?')[0]), extension);
                 iBegin += 3;
                 string result = url.Substring(iBegin);
                 return string.Format("{0}.{1}", result, extension);
