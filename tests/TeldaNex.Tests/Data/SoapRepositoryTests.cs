@@ -107,5 +107,49 @@ namespace TeldaNex.Tests.Data
             });
             Assert.Equal("Zrušit\r\nPole je povinné\r\n", error.Message);
         }
+
+        [ServiceContract]
+        public interface IProbe
+        {
+            [OperationContract]
+            Task<bool> PingAsync();
+        }
+
+        public class ProbeClient : ClientBase<IProbe>
+        {
+            public ProbeClient() : base(new BasicHttpBinding(), new EndpointAddress("http://127.0.0.1/probe.svc"))
+            {
+            }
+        }
+
+        private class ProbeRepository : AbsWebServiceRepository<ProbeClient, ResultValidations, IProbe>
+        {
+            public static int Closed;
+
+            public ProbeRepository() : base(null)
+            {
+            }
+
+            protected override Task CloseService()
+            {
+                System.Threading.Interlocked.Increment(ref Closed);
+                return Task.CompletedTask;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void UseAndDispose()
+        {
+            new ProbeRepository().Dispose();
+        }
+
+        [Fact]
+        public void DisposedRepositoryIsNotClosedAgainWhenCollected()
+        {
+            UseAndDispose();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(1, ProbeRepository.Closed);
+        }
     }
 }

@@ -3,8 +3,8 @@
  * points it at the configured endpoint, logs that URL and picks up the device authentication and a
  * validations object. Derived repositories wrap each call in CallWSSafety, which logs the start
  * and the completion through ErrorLog. If the call fails, it rethrows the exception that
- * ResultValidations maps the failure to. Dispose and the finalizer both leave the closing of the
- * client to the subclass's CloseService.
+ * ResultValidations maps the failure to. Dispose and the finalizer (which Dispose suppresses) both
+ * leave the closing of the client to the subclass's CloseService.
  */
 using Skeleton.Mobile.Framework.Device;
 using Skeleton.Mobile.Framework.Device.Security;
@@ -68,6 +68,7 @@ namespace Skeleton.Mobile.Framework.Data.WebRepositories.WebService
         /// </summary>
         public async void Dispose()
         {
+            GC.SuppressFinalize(this);
             if (service != null)
             {
                 await CloseService();
