@@ -1,8 +1,8 @@
 /*
  * Keeps one shared HTTP client and a one-slot lock around it for the whole process. The single
- * ClientStorage instance is created on first access. CreateNewClient swaps in a fresh no-cache
- * client with the given timeout. Callers in HttpClientStorage take Semaphore before they use
- * HttpClient and release it when they are done.
+ * ClientStorage instance is created on first access. CreateNewClient disposes the old client and
+ * swaps in a fresh no-cache client with the given timeout. Callers in HttpClientStorage take
+ * Semaphore before they use HttpClient and release it when they are done.
  */
 using Skeleton.Mobile.Framework.Error.Log;
 using System;
@@ -55,6 +55,7 @@ namespace Skeleton.Mobile.Framework.Data.Http.Tools
         {
             ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, string.Format("Timeout - {0}", timeoutSec), "New HTTP client instance", false);
 
+            client?.Dispose();
             client = new HttpClientNoCacheNoStore();
             client.Timeout = TimeSpan.FromSeconds(timeoutSec);
         }

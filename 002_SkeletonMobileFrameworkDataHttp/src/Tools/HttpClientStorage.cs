@@ -1,8 +1,8 @@
 /*
- * Hands out leases on the shared HTTP client, one at a time. GetSafetyHttpClient creates the
- * client or changes its timeout under its own lock. It then waits on the client lock and wraps the
- * storage in a SafetyHttpClient. Disposing that lease, usually through a using block, releases the
- * client lock for the next caller.
+ * Hands out leases on the shared HTTP client, one at a time. GetSafetyHttpClient waits on the
+ * client lock under its own lock, so no other lease holds the client while it creates the client or
+ * changes its timeout, and wraps the storage in a SafetyHttpClient. Disposing that lease, usually
+ * through a using block, releases the client lock for the next caller.
  */
 using System;
 using System.Net.Http;
@@ -25,6 +25,10 @@ namespace Skeleton.Mobile.Framework.Data.Http.Tools
 			try
 			{
 				await instanceSemaphore.WaitAsync();
+
+				ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, "Http lock - wait - begin", false);
+				await ClientStorage.Instance.Semaphore.WaitAsync();
+				ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, "Http lock - wait - end", false);
 
 				if (ClientStorage.Instance.HttpClient == null)
 				{
@@ -49,10 +53,6 @@ namespace Skeleton.Mobile.Framework.Data.Http.Tools
                         }
 					}
 				}
-
-				ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, "Http lock - wait - begin", false);
-				await ClientStorage.Instance.Semaphore.WaitAsync();
-				ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, "Http lock - wait - end", false);
 
                 return new SafetyHttpClient(ClientStorage.Instance);
 

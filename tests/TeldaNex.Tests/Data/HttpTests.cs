@@ -82,6 +82,17 @@ namespace TeldaNex.Tests.Data
                 Assert.NotSame(client, third.Client);
                 Assert.Equal(TimeSpan.FromSeconds(7), third.Client.Timeout);
             }
+
+            // A caller asking for another timeout waits until the holder's lease ends.
+            var holder = await HttpClientStorage.GetSafetyHttpClient(7);
+            var rebuilding = HttpClientStorage.GetSafetyHttpClient(9);
+            await Task.Delay(100);
+            Assert.Equal(TimeSpan.FromSeconds(7), holder.Client.Timeout);
+            holder.Dispose();
+            using (var rebuilt = await rebuilding)
+            {
+                Assert.Equal(TimeSpan.FromSeconds(9), rebuilt.Client.Timeout);
+            }
         }
 
         [Fact]
