@@ -57,6 +57,12 @@ namespace Skeleton.Mobile.TeldaNex
 
          // Zjisteni toho jazyka
          CheckLanguage();
+
+         // Vymazani, pokud neni nastaveno nenahrane pokud se neco zmeni
+         SettingsManager.Instance.ClearPublicDataChecked();
+         SettingsManager.Instance.ClearCustomPagesChecked();
+         SettingsManager.Instance.ClearPrivateDataChecked();
+         SettingsManager.Instance.ClearNewsChecked();
          
          // Vytvoreni navigacniho balicku
          NavigationBundle bundle = NavigationBundleFactory.BundleFromNotification(notification);

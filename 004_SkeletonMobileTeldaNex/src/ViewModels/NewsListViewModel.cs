@@ -151,7 +151,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                         }
                     }
 
-                    this.FilteredItems = new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(Filtered().Take(Math.Max(BatchSize, filteredItems.Count)));
+                    Device.BeginInvokeOnMainThread(() => this.FilteredItems = new ObservableRangeCollection<TeldaNex.ViewModels.ItemViewModels.NewsItemViewModel>(Filtered().Take(Math.Max(BatchSize, filteredItems.Count))));
                 }
             });
         }

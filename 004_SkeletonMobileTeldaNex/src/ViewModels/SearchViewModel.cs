@@ -69,6 +69,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
 		private async void UserManager_LoginChanged(object sender, System.EventArgs e)
 		{
 			await LoadCustomMenuItems();
+			OnSearchTextChanged();
 		}
 
 		private void OnSearchTextChanged()

@@ -22,6 +22,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
 		public override async Task OnPageLoaded()
 		{
 			await base.OnPageLoaded();
+			viewModel.PropertyChanged -= ViewModel_PropertyChanged;
 			viewModel.PropertyChanged += ViewModel_PropertyChanged;
 			await viewModel.LoadData();
 		}

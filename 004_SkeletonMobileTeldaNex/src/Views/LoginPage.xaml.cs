@@ -57,8 +57,9 @@ namespace Skeleton.Mobile.TeldaNex.Views
             (BindingContext as LoginViewModel).LoginCommand.Execute(null);
         }
 
-        private void ForgottenPassword_OnTapped(object sender,EventArgs e)
+        private async void ForgottenPassword_OnTapped(object sender,EventArgs e)
         {
+            configuration = configuration ?? await DataManager.GetConfiguration();
             Device.OpenUri(new Uri(configuration.ForgottenPasswordLink));
         }
     }
