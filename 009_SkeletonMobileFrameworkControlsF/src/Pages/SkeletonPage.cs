@@ -234,7 +234,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages
                             //Delta je nulová při schování klávesnice
                             else if (height == 0)
                             {
-                                OnKeyboardHidden(height - PageHeight);
+                                OnKeyboardHidden(KeyboardHeight);
                             }
                             return;
                         }
@@ -285,7 +285,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages
 
             if (Xamarin.Forms.Device.RuntimePlatform == "UWP")
             {
-                Layout(new Rectangle(0, 0, PageWidthOnOrientationChanged, PageHeightOnOrientationChanged - keyboardHeight));
+                Layout(new Rectangle(0, 0, PageWidth, PageHeight - keyboardHeight));
             }
         }
 
@@ -295,7 +295,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages
 
             if (Xamarin.Forms.Device.RuntimePlatform == "UWP")
             {
-                Layout(new Rectangle(0, 0, PageWidthOnOrientationChanged, PageHeightOnOrientationChanged));
+                Layout(new Rectangle(0, 0, PageWidth, PageHeight));
             }
         }
 

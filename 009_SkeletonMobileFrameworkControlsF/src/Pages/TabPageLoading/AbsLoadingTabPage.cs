@@ -63,6 +63,8 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages.TabPageLoading
 
         public void StartLoadingAnimation()
         {
+            if (loadingPage != null)
+                return;
             tempChildren = new List<Page>();
             foreach (Page page in Children)
             {
@@ -77,7 +79,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Pages.TabPageLoading
 
         public void StopLoadingAnimation()
         {
-            if (loadingPage != null)
+            if (tempChildren != null)
             {
                 loadingPage.StopAnimation();
                 loadingPage = null;
