@@ -54,6 +54,9 @@ namespace TeldaNex.Tests.Droid
             Assert.Equal("cs,sk,en", Shown(spinner.Adapter));
             picker.TextColor = Color.Blue;
             Assert.Equal(Color.Blue.ToAndroid().ToArgb(), ((TextView)spinner.Adapter.GetView(0, null, null)).CurrentTextColor);
+
+            // A renderer that never got an element can be disposed.
+            new SkeletonPickerRenderer(Context).Dispose();
         }
 
         [Fact]
@@ -80,6 +83,13 @@ namespace TeldaNex.Tests.Droid
             items.Add("d");
             Assert.Equal("nic", Shown(renderer.Control.Adapter));
             Assert.Equal(4, renderer.Control.Items.Count);
+
+            // An element attached before its items source gets the items once it is set.
+            var late = new SkeletonMultiselectPicker();
+            var lateRenderer = new SkeletonMultiselectPickerRenderer(Context);
+            lateRenderer.SetElement(late);
+            late.ItemsSource = items;
+            Assert.Equal(4, lateRenderer.Control.Items.Count);
         }
 
         [Fact]
@@ -138,6 +148,9 @@ namespace TeldaNex.Tests.Droid
             Assert.Equal(new[] { "0", "0,2" }, events);
             Assert.Equal(new[] { "A", "C" }, multi.GetSelectedStrings());
             Assert.Equal("A, C", Shown(multi.Adapter));
+            multi.SetSelection(new[] { "B" });
+            Assert.Equal("A, B, C", Shown(multi.Adapter));
+            Assert.Equal("0,1,2", events.Last());
 
             // While a dialog is open no other opens; closing it lets the next one open.
             single.PerformClick();

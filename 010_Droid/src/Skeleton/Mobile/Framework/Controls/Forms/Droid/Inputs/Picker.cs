@@ -231,6 +231,11 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Inputs
                         selection[i] = true;
                 }
             }
+            if (Adapter is ArrayAdapter<String> arrayAdapter)
+            {
+                arrayAdapter.Clear();
+                arrayAdapter.Add(BuildSelectedItemString());
+            }
             OnSelectionChanged();
         }
 

@@ -48,9 +48,9 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Renderers
                     SetNativeControl(picker);
                 }
 
-                // The item list is a fresh copy of ItemsSource, while change notifications come
-                // from Items, so every collection change rebuilds the whole copy.
-                Control.Items = Element.ItemsSource.Cast<object>().ToList();
+                // The item list is a fresh copy of ItemsSource (empty without one), while change
+                // notifications come from Items, so every collection change rebuilds the whole copy.
+                Control.Items = Element.ItemsSource?.Cast<object>().ToList();
                 Control.Prompt = Element.Title;
                 Control.DefaultText = Element.DefaultText;
                 Control.SetSelection(Element.SelectedIndexes);

@@ -76,8 +76,10 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Renderers
 
         protected override void Dispose(bool disposing)
         {
-            Control.ItemSelected -= Control_ItemSelected;
-            (Element.Items as INotifyCollectionChanged).CollectionChanged -= Element_CollectionChanged;
+            if (Control != null)
+                Control.ItemSelected -= Control_ItemSelected;
+            if (Element != null)
+                (Element.Items as INotifyCollectionChanged).CollectionChanged -= Element_CollectionChanged;
             base.Dispose(disposing);
         }
 
