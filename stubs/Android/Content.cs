@@ -214,6 +214,8 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras?.GetString(name);
 
+        public int GetIntExtra(string name, int defaultValue) => extras != null && extras.Values.TryGetValue(name, out var value) && value is int number ? number : defaultValue;
+
         private Intent Put(string name, object value)
         {
             extras = extras ?? new Bundle();

@@ -142,6 +142,8 @@ namespace Android.OS
 
         public static Looper MyLooper() => current;
 
+        public static Looper MainLooper { get; } = new Looper();
+
         public static void Prepare()
         {
             if (current != null)

@@ -14,7 +14,8 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Background
         #region Private variables
 
         private Context context = null;
-        private static Action<Context, Intent> onReceiveAction;
+        private const string RequestCodeKey = "Skeleton.WakeUpManager.RequestCode";
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<int, Action<Context, Intent>> onReceiveActions = new System.Collections.Concurrent.ConcurrentDictionary<int, Action<Context, Intent>>();
         private readonly DateTime JAN1ST1970 = new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Local);
 
         #endregion
@@ -110,7 +111,8 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Background
             if (wakeUpTime > DateTime.Now)
             {
 
-                WakeUpManager.onReceiveAction = onReceiveAction;
+                WakeUpManager.onReceiveActions[requestCode] = onReceiveAction;
+                intent.PutExtra(RequestCodeKey, requestCode);
 
                 // Create a PendingIntent that will perform a broadcast
                 PendingIntent pendingIntent = PendingIntent.GetBroadcast (context, requestCode, intent, PendingIntentFlags.OneShot);
@@ -185,7 +187,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Background
         /// <param name="intent">Intent.</param>
         public override void OnReceive (Context context, Intent intent)
         {
-            if (onReceiveAction != null) {
+            if (onReceiveActions.TryGetValue(intent.GetIntExtra(RequestCodeKey, -1), out Action<Context, Intent> onReceiveAction) && onReceiveAction != null) {
                 onReceiveAction(context, intent);
             }
         }

@@ -2,6 +2,7 @@ using Java.Util;
 using Skeleton.Mobile.Framework.Device.Localization;
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace Skeleton.Mobile.Framework.Device.Droid.Localization
 {
@@ -21,7 +22,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Localization
 
         public override string GetLanguageCodeISO639_1(string languageName)
         {
-            Locale locale = new Locale(languageName);
+            Locale locale = new Locale(LanguageCode(languageName));
             return locale.ToString().Split('_')[0];
         }
 
@@ -33,8 +34,19 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Localization
 
         public override string GetLanguageCodeISO639(string languageName)
         {
-            Locale locale = new Locale(languageName);
+            Locale locale = new Locale(LanguageCode(languageName));
             return locale.ISO3Language;
+        }
+
+        /// <summary>
+        /// The two-letter code of a language given by its English name, e.g. "German" gives "de";
+        /// a name that is no language's is taken as a code.
+        /// </summary>
+        private static string LanguageCode(string languageName)
+        {
+            CultureInfo culture = CultureInfo.GetCultures(CultureTypes.NeutralCultures)
+                .FirstOrDefault(c => string.Equals(c.EnglishName, languageName, StringComparison.OrdinalIgnoreCase));
+            return culture?.TwoLetterISOLanguageName ?? languageName;
         }
 
         public override string GetCurrentLanguageCodeISO3166()

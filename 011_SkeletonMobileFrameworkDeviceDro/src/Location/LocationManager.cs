@@ -257,8 +257,8 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Location
             Looper looper = Looper.MyLooper();
             if (looper == null)
             {
-                Looper.Prepare();
-                looper = Looper.MyLooper();
+                // A thread without a looper never loops one, so its callbacks go to the main thread.
+                looper = Looper.MainLooper;
             }
             return looper;
 

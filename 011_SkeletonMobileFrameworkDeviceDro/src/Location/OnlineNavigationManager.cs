@@ -43,7 +43,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Location
             NumberFormatInfo nfi = new NumberFormatInfo();
             nfi.NumberDecimalSeparator = ".";
 
-            string geoUri = "geo:0,0?q=" + targetLocation.Latitude.ToString(nfi) + "," + targetLocation.Longitude.ToString(nfi) + "(" + targetTitle + ")";
+            string geoUri = "geo:0,0?q=" + targetLocation.Latitude.ToString(nfi) + "," + targetLocation.Longitude.ToString(nfi) + "(" + System.Uri.EscapeDataString(targetTitle) + ")";
             intent.SetData(Uri.Parse(geoUri));
             context.StartActivity(intent);
         }

@@ -39,7 +39,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
             switch (requestCode)
             {
                 case REQUEST_USER_LOCATION:
-                    if ((grantResults.Length > 0) && (grantResults[0] == Android.Content.PM.Permission.Granted))
+                    if ((grantResults.Length > 1) && (grantResults[0] == Android.Content.PM.Permission.Granted) && (grantResults[1] == Android.Content.PM.Permission.Granted))
                     {   //přiděleno
                         LocationRuntimePermissionResult.SetResult(true);
                     }

@@ -132,6 +132,11 @@ namespace TeldaNex.Tests.Droid
                 Assert.False(await permissions.GetCameraPermission());
                 Assert.Equal(new[] { Android.Manifest.Permission.AccessCoarseLocation, Android.Manifest.Permission.AccessFineLocation, Android.Manifest.Permission.WriteExternalStorage, Android.Manifest.Permission.Camera, Android.Manifest.Permission.Camera }, asked);
 
+                // Only approximate location granted is no location permission.
+                Application.GrantedPermissions.Remove(Android.Manifest.Permission.AccessFineLocation);
+                Application.PermissionAnswer = permission => permission != Android.Manifest.Permission.AccessFineLocation;
+                Assert.False(await permissions.RequestLocationInUsePermission(false));
+
                 // Before Android 6 every permission is granted at installation.
                 Build.VERSION.SdkInt = BuildVersionCodes.Lollipop;
                 Assert.True(await permissions.RequestCameraOnlyPermission());
@@ -224,7 +229,7 @@ namespace TeldaNex.Tests.Droid
             try
             {
                 await TestDevice.Shared.OnlineNavigationManager.NavigateFromCurrentLocation(new Gps { Latitude = 50.5, Longitude = 14.25 }, "Cíl");
-                Assert.Equal((Intent.ActionView, "geo:0,0?q=50.5,14.25(Cíl)"), (LastIntent.Action, LastIntent.Data.ToString()));
+                Assert.Equal((Intent.ActionView, "geo:0,0?q=50.5,14.25(C%C3%ADl)"), (LastIntent.Action, LastIntent.Data.ToString()));
                 await TestDevice.Shared.OnlineNavigationManager.NavigateFromCurrentLocation(new Gps { Latitude = 50.5, Longitude = 14.25 });
                 Assert.Equal("geo:0,0?q=50.5,14.25", LastIntent.Data.ToString());
             }
@@ -253,8 +258,11 @@ namespace TeldaNex.Tests.Droid
         {
             var alarms = new WakeUpManager(Context);
             var woken = new TaskCompletionSource<Intent>();
+            var other = new TaskCompletionSource<Intent>();
             alarms.SetWakeUp(DateTime.Now.AddMilliseconds(200), (c, intent) => woken.TrySetResult(intent), 14, new Dictionary<string, object> { ["id"] = 7, ["kind"] = "news", ["sound"] = true });
+            alarms.SetWakeUp(DateTime.Now.AddMilliseconds(200), (c, intent) => other.TrySetResult(intent), 17);
             var extras = (await woken.Task.WaitAsync(TimeSpan.FromSeconds(5))).Extras;
+            await other.Task.WaitAsync(TimeSpan.FromSeconds(5));
             Assert.Equal((7, "news", true), (extras.GetInt("id"), extras.GetString("kind"), extras.GetBoolean("sound")));
 
             // A cancelled alarm and one in the past never go off.

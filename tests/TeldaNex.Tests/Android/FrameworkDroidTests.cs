@@ -100,8 +100,8 @@ namespace TeldaNex.Tests.Droid
                 Assert.Equal("cs", language.GetCurrentLanguageCodeISO639_1());
                 Assert.Equal("ces", language.GetCurrentLanguageCodeISO639());
                 Assert.Equal("CZE", language.GetCurrentLanguageCodeISO3166());
-                Assert.Equal("de", language.GetLanguageCodeISO639_1("de"));
-                Assert.Equal("deu", language.GetLanguageCodeISO639("de"));
+                Assert.Equal("de", language.GetLanguageCodeISO639_1("German"));
+                Assert.Equal("deu", language.GetLanguageCodeISO639("German"));
                 Assert.Equal("cs-CZ", language.GetCurrentCultureInfo().Name);
 
                 // Until it is set, the application language is the device's.
