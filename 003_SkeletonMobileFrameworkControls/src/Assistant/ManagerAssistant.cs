@@ -206,7 +206,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
 			ResetAllProgressReports();
 			if (showDialogAfterError)
 				if (this.page == null || this.page.IsActive)
-					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, UnknownErrorMessage), true);
+					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { NotSendError(sender, e); SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, UnknownErrorMessage), true);
 		}
 
 		private void Manager_NetworkError(Exception ex)
@@ -214,7 +214,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
 			ResetAllProgressReports();
 			if (showDialogAfterError && showDialogAfterNetworkError)
 				if (this.page == null || this.page.IsActive)
-					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, NetworkErrorMessage), true);
+					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { NotSendError(sender, e); SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, NetworkErrorMessage), true);
 		}
 
 		private void Manager_DatabaseError(Exception ex)
@@ -222,7 +222,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
 			ResetAllProgressReports();
 			if (showDialogAfterError)
 				if (this.page == null || this.page.IsActive)
-					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, DatabaseErrorMessage), true);
+					StandardDialogs.ShowSendErrorDialog(new EventHandler((sender, e) => { NotSendError(sender, e); SendReport(ex); }), new EventHandler(NotSendError), GetErrorMessage(ex, DatabaseErrorMessage), true);
 		}
 
         private void Manager_ServerError(object sender, BadContentFormatException ex)
@@ -230,7 +230,7 @@ namespace Skeleton.Mobile.Framework.Controls.Assistant
             ResetAllProgressReports();
             if (showDialogAfterError)
                 if (this.page == null || this.page.IsActive)
-                    StandardDialogs.ShowSendErrorDialog(new EventHandler((s, e) => { SendReport(ex); }), new EventHandler(NotSendError), ServerErrorMessage + " : " + ex.Content, true);
+                    StandardDialogs.ShowSendErrorDialog(new EventHandler((s, e) => { NotSendError(s, e); SendReport(ex); }), new EventHandler(NotSendError), ServerErrorMessage + " : " + ex.Content, true);
         }
 
         private void Manager_ServerUnavailableError(object sender, ServiceUnavailableException e)

@@ -113,14 +113,17 @@ namespace TeldaNex.Tests.Forms
             var loaderText = Tree(page).OfType<Label>().Single(l => l.Text == null);
             var manager = new Manager();
 
-            using (new Assistant(work, manager, "Loading F11", navigation.Navigation))
+            bool closed = false;
+            using (var assistant = new Assistant(work, manager, "Loading F11", navigation.Navigation))
             {
+                assistant.ErrorMessageClosed += (s, e) => closed = true;
                 Assert.Equal("Loading F11", loaderText.Text);
                 Assert.True(((View)loaderText.Parent.Parent).IsVisible);
                 await manager.Fail(new InvalidOperationException("F11 boom"));
                 Assert.False(((View)loaderText.Parent.Parent).IsVisible);
                 (await DialogTitled("SendErrorDialog_Title".LocalizeDataResx())).PressButton("SendErrorDialog_Send".LocalizeDataResx());
             }
+            Assert.True(closed);
 
             var report = Assert.IsType<ReportPage>(navigation.CurrentPage);
             var form = (ReportViewModel)report.BindingContext;
