@@ -8,6 +8,7 @@
  * configuration.
  */
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -195,7 +196,11 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
             }
             else
             {
-                builder = new Notification.Builder(this, notification.ChannelId);
+                // Without a channel in the payload the first one the app created is used, as
+                // nothing is posted on a channel that does not exist.
+                builder = new Notification.Builder(this, string.IsNullOrEmpty(notification.ChannelId)
+                    ? ((NotificationManager)GetSystemService(Context.NotificationService)).NotificationChannels.FirstOrDefault()?.Id
+                    : notification.ChannelId);
             }
 
             builder

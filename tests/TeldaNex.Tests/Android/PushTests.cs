@@ -126,6 +126,11 @@ namespace TeldaNex.Tests.Droid
                 shown.ContentIntent.Send();
                 Assert.Equal(("1501", "F15 news", "text"), (NewsActivity.Opened.GetStringExtra("ID"), NewsActivity.Opened.GetStringExtra("Title"), NewsActivity.Opened.GetStringExtra("Message")));
                 Assert.Equal(ActivityFlags.ClearTop, NewsActivity.Opened.Flags);
+
+                // A message naming no channel is posted on one the app created.
+                await Receive(new Dictionary<string, string> { ["ID"] = "1505", ["Title"] = "F15 no channel" });
+                await FrameworkDroidTests.Until(() => Confirmed(1505));
+                Assert.NotNull(Shown(1505));
             }
             finally
             {
