@@ -34,7 +34,7 @@ namespace Skeleton.Mobile.Framework.Error.Performance
             stopwatch = new Stopwatch();
             operations = new Dictionary<string, Operation>();
             // Post-increment, so the first instance gets id 0, the next 1, and so on.
-            measureId = instanceId++;
+            measureId = System.Threading.Interlocked.Increment(ref instanceId) - 1;
         }
 
         /// <summary>
