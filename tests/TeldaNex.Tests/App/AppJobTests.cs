@@ -86,6 +86,10 @@ namespace TeldaNex.Tests.App
             phone.Tap("Novinky");
             Assert.Contains("item: image: png 8x8 | Nová pobočka v Brně | Od června vás rádi přivítáme i v Brně na Masarykově ulici.", phone.Screen);
             Assert.Equal(12, Items(phone.Screen).Count);
+            // Loading more after a search brings the next matches only: all but "Změna otevírací doby".
+            phone.Type("search", "ov");
+            Assert.Equal(11, Items(phone.Screen).Count);
+            Assert.DoesNotContain(Items(phone.Screen), item => item.Contains("Změna"));
             phone.Type("search", "Brn");
             Assert.Equal(new[] { "item: image: png 8x8 | Nová pobočka v Brně | Od června vás rádi přivítáme i v Brně na Masarykově ulici." }, Items(phone.Screen));
             var requests = rich.Log.Length;
@@ -229,6 +233,8 @@ namespace TeldaNex.Tests.App
         {
             using var phone = new Phone(server.Address, Devices.Warm(server.Address));
             Assert.Contains(File.ReadAllText(Path.Combine(phone.Device, "firebase", "token")), File.ReadAllText(Path.Combine(server.StateFolder, "subscriptions.json")));
+            // A message whose ID is no number is dropped, and the app goes on.
+            Assert.DoesNotContain("notification", phone.Do("push ID=abc Title=Chyba Message=x MessageType=Event ChannelId=0"));
             var output = phone.Do("push ID=41 Title=Novinka Message=\"Nová pobočka\" MessageType=Event ObjectId=1 ChannelId=0");
             Assert.Contains("notification: Novinka - Nová pobočka", output);
             Assert.Contains("notification 1: Novinka - Nová pobočka", phone.Screen);
