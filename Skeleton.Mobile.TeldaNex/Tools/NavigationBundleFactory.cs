@@ -36,10 +36,10 @@ namespace Skeleton.Mobile.TeldaNex.Tools
                         {
                             retVal = new NavigationBundle()
                             {
-                                Type = 0,
+                                Type = RootPage.NewsNavigation,
                                 Bundle = new NavigationBundle()
                                 {
-                                    Type = 0,
+                                    Type = RootPage.NewsNavigation,
                                     Data = NewsListPage.GetBundleData(notification.EntityId.Value),
                                 }
                             };
@@ -56,7 +56,7 @@ namespace Skeleton.Mobile.TeldaNex.Tools
         public static NavigationBundle BundleLanguageChanged()
         {
             // Type 2 carries neither data nor a nested bundle.
-            return new NavigationBundle() { Type = 2 };
+            return new NavigationBundle() { Type = RootPage.SettingsNavigation };
         }
     }
 }
