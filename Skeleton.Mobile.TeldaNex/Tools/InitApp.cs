@@ -45,7 +45,7 @@ namespace Skeleton.Mobile.TeldaNex.Tools
                 Skeleton.Mobile.Framework.Error.Log.ErrorTypes.Debug,
                 $"manager - {manager != null}",
                 $"new ErrorReportAssistant<ErrorReportPage>();", false);
-            return ((AbsErrorReportAssistant)manager).CheckErrorReport("", cancelHandler);
+            return manager.CheckErrorReport("", cancelHandler);
         }
 
         /// <summary>
