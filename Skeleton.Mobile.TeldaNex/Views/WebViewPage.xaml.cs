@@ -50,21 +50,21 @@ namespace Skeleton.Mobile.TeldaNex.Views
 
                             if (splittedUrl.Length == 2)
                             {
-                                var parsedId = int.TryParse(splittedUrl[0], out int id);
+                                var isIdParsed = int.TryParse(splittedUrl[0], out int id);
                                 var title = WebUtility.UrlDecode(splittedUrl[1]);
 
-                                if (parsedId)
+                                if (isIdParsed)
                                 {
                                     var page = new CustomPage(title, new CustomPageViewModel(id));
-                                    var currentPage = RootPage.RootNavigationPage.Navigation.NavigationStack;
+                                    var navigationStack = RootPage.RootNavigationPage.Navigation.NavigationStack;
 
                                     // The new page is pushed when the top of the stack is another
                                     // page type or a content page with a different id; the same id
                                     // is reloaded in place, and only when this page is itself a
                                     // CustomPage.
-                                    if (currentPage[currentPage.Count - 1] is CustomPage castedCurrentPage)
+                                    if (navigationStack[navigationStack.Count - 1] is CustomPage currentPage)
                                     {
-                                        if (castedCurrentPage.DataId != id)
+                                        if (currentPage.DataId != id)
                                         {
                                             RootPage.RootNavigationPage.PushAsync(page);
                                         }
