@@ -182,9 +182,9 @@ namespace Skeleton.Mobile.TeldaNex.Views
             GoToPage(page);
         }
 
-        public void GoToPage(MenuItemType page)
+        public void GoToPage(MenuItemType itemType)
         {
-            MenuItemViewModel item = MenuPage.ViewModel.MenuItems.FirstOrDefault(a => a.ItemType == page);
+            MenuItemViewModel item = MenuPage.ViewModel.MenuItems.FirstOrDefault(a => a.ItemType == itemType);
 
             if (item != null)
             {
