@@ -26,11 +26,11 @@ namespace Skeleton.Mobile.TeldaNex.Views
 
         public static NavigationPage RootNavigationPage { get; protected set; }
 
-        public static async Task<RootPage> GetRootPage(NavigationBundle nb = null)
+        public static async Task<RootPage> GetRootPage(NavigationBundle bundle = null)
         {
-            RootPage rp = new RootPage();
-            await rp.InitRootPage(nb);
-            return rp;
+            RootPage rootPage = new RootPage();
+            await rootPage.InitRootPage(bundle);
+            return rootPage;
         }
 
         protected int? HomePageId { get; set; }
@@ -58,7 +58,7 @@ namespace Skeleton.Mobile.TeldaNex.Views
             }
         }
 
-        private async Task InitRootPage(NavigationBundle nb)
+        private async Task InitRootPage(NavigationBundle bundle)
         {
             if (menuInitTask != null)
             {
@@ -78,9 +78,9 @@ namespace Skeleton.Mobile.TeldaNex.Views
             configuration = await DataManager.GetConfiguration();
             LoggedInHomePageId = configuration.LoggedHomepageId;
 
-            if (nb != null)
+            if (bundle != null)
             {
-                ProcessNavigationBundle(nb);
+                ProcessNavigationBundle(bundle);
             }
             else
             {
@@ -106,13 +106,13 @@ namespace Skeleton.Mobile.TeldaNex.Views
             }
         }
 
-        private void ProcessNavigationBundle(NavigationBundle nb)
+        private void ProcessNavigationBundle(NavigationBundle bundle)
         {
-            switch (nb.Type)
+            switch (bundle.Type)
             {
                 //news
                 case NewsNavigation:
-                    GoToPage(new NewsListPage(nb.Bundle));
+                    GoToPage(new NewsListPage(bundle.Bundle));
                     break;
                 //setting
                 case SettingsNavigation:
