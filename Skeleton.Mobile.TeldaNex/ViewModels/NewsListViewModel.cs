@@ -213,13 +213,13 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
         private void LoadMore()
         {
             // načtu se další položky
-            var temp = Filtered().Skip(this.filteredItems.Count).Take(BatchSize).ToList();
+            var nextItems = Filtered().Skip(this.filteredItems.Count).Take(BatchSize).ToList();
 
             // Jsou všechny načteny?
-            allLoaded = temp.Count < BatchSize;
+            allLoaded = nextItems.Count < BatchSize;
 
             // Načtu se jen nové položky bez refreshe obrazovky
-            this.FilteredItems.AddRange(temp);
+            this.FilteredItems.AddRange(nextItems);
         }
         #endregion
 
