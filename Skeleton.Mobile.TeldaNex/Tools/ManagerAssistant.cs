@@ -19,7 +19,7 @@ namespace Skeleton.Mobile.TeldaNex.Tools
         /// Vrací aktuální navigaci.
         /// </summary>
         protected override INavigation Navigation => RootPage.RootNavigationPage != null
-            ? RootPage.RootNavigationPage.Navigation : (Application.Current as App).MainPage.Navigation;
+            ? RootPage.RootNavigationPage.Navigation : Application.Current.MainPage.Navigation;
 
         /// <summary>
         /// Vrací instanci factory pro tvorbu ManagerAssistant.

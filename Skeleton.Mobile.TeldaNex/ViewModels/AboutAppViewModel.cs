@@ -80,7 +80,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
 
         void ErrorButtonCommand_Execute(object obj)
         {
-            var navigation = RootPage.RootNavigationPage != null ? RootPage.RootNavigationPage.Navigation : (Application.Current as App).MainPage.Navigation;
+            var navigation = RootPage.RootNavigationPage != null ? RootPage.RootNavigationPage.Navigation : Application.Current.MainPage.Navigation;
 
             Framework.Error.Forms.ErrorReport.ErrorReportViewModel.ShowPage<ErrorReportPage>(new AssistantFactory(), navigation);
         }

@@ -66,7 +66,7 @@ namespace Skeleton.Mobile.TeldaNex.ViewModels
                         else
                         {
                             Device.BeginInvokeOnMainThread(()
-                                => (App.Current as App).MainPage = new BlockingPage(navigationBundle, appState.IsContinue, 
+                                => App.Current.MainPage = new BlockingPage(navigationBundle, appState.IsContinue, 
                                 appState.IsUpdate, appState.Message));
                         }
                     }
