@@ -25,6 +25,6 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Configuration
 
         protected override byte AppDefaultWebServiceId { get { return 1; } }
 
-        protected override byte NotificationtWebServiceId { get { return 1; } }
+        protected override byte NotificationtWebServiceId { get { return ProductionNotificationServiceId; } }
     }
 }
