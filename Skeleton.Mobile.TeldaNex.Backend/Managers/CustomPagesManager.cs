@@ -44,7 +44,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 DateTime lastUpdateTime = DateTime.MinValue;
                 foreach (CustomPageResult page in customPagesResult)
                 {
-                    byte[] data = await webRepository.GetFileFromUrl(page.Url, default(CancellationToken), 15000);
+                    byte[] data = await webRepository.GetFileFromUrl(page.Url, default(CancellationToken), FileWebRepository.TimeOut);
 
                     await SaveNewCustomPage(lang, page.ID, data);
 

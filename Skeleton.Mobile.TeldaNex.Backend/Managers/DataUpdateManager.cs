@@ -42,7 +42,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             FileWebRepository fileWebRepository = new FileWebRepository("");
             try
             {
-                await DataManager.SaveNewPrivateData(await fileWebRepository.GetFileFromUrl(url, default(CancellationToken), 15000));
+                await DataManager.SaveNewPrivateData(await fileWebRepository.GetFileFromUrl(url, default(CancellationToken), FileWebRepository.TimeOut));
                 SettingsManager.Instance.SaveLastLoadedPrivateData(lastUpdateTime);
                 SetPrivateCheckedTime();
                 SettingsManager.Instance.UpdateLastLanguageCode();
@@ -60,7 +60,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             FileWebRepository fileWebRepository = new FileWebRepository("");
             try
             {
-                await DataManager.SaveNewPublicData(await fileWebRepository.GetFileFromUrl(url, default(CancellationToken), 15000));
+                await DataManager.SaveNewPublicData(await fileWebRepository.GetFileFromUrl(url, default(CancellationToken), FileWebRepository.TimeOut));
                 SettingsManager.Instance.SaveLastLoadedPublicData(lastUpdateTime);
                 SetPublicCheckedTime();
                 PublicDataUpdated?.Invoke(this, EventArgs.Empty);

@@ -11,7 +11,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
 {
     class FileWebRepository
     {
-        const int TimeOut = 15000;
+        internal const int TimeOut = 15000;
         const int MaxTry = 2;
 
         string folder;
