@@ -74,9 +74,9 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             return Device.Instance.Settings.GetVariable(NotificationTimeIdKey, DefaultNotificationTime);
         }
 
-        public void SaveLanguage(Language code)
+        public void SaveLanguage(Language language)
         {
-            Device.Instance.Settings.SetVariable(code.Code, LanguageCodeKey);
+            Device.Instance.Settings.SetVariable(language.Code, LanguageCodeKey);
         }
 
         public Language LoadLanguage()
@@ -111,9 +111,9 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             SaveLastLanguageCode(lang);
         }
 
-        private void SaveLastLanguageCode(Language code)
+        private void SaveLastLanguageCode(Language language)
         {
-            Device.Instance.Settings.SetVariable(code.Code, LastLanguageCodeKey);
+            Device.Instance.Settings.SetVariable(language.Code, LastLanguageCodeKey);
         }
         public Language LoadLastLanguageCode()
         {
