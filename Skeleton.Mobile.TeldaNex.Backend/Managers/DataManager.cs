@@ -47,10 +47,10 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
 
                 if (configuration == null)
                 {
-                    var xmlConfiguration = await GetPublicData();
+                    var publicData = await GetPublicData();
                     await ErrorLog.Instance.AddRecord(ErrorTypes.Info, "INIT CONFIGURATION - LoadConfiguration - begin");
 
-                    configuration = LoadingDataTools.LoadConfiguration(xmlConfiguration.Configuration);
+                    configuration = LoadingDataTools.LoadConfiguration(publicData.Configuration);
 
                     await ErrorLog.Instance.AddRecord(ErrorTypes.Info, "INIT CONFIGURATION - LoadConfiguration end");
                 }
