@@ -55,8 +55,8 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 string projectKey = BackendConfigurationFactory.ProjectKey;
                 string url = new TeldaNexConfigurationFactory().AppWebServiceConfiguration.SelectedWebService.URL;
 
-                byte[] ret = await FileWebRepository.GetFileFromUrl(url + "news?Key=" + projectKey + "&Lang=" + lang);
-                await DataManager.SaveNewNews(ret);
+                byte[] data = await FileWebRepository.GetFileFromUrl(url + "news?Key=" + projectKey + "&Lang=" + lang);
+                await DataManager.SaveNewNews(data);
                 SettingsManager.Instance.SaveLastLoadedNews(lastUpdateTime);
                 SetNewsCheckedTime();
                 return true;
@@ -108,8 +108,8 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
                 DateTime lastUpdateTime = DateTime.MinValue;
                 foreach (var news in newsResult)
                 {
-                    byte[] ret = await webRepository.GetFileFromUrl(news.Url);
-                    await SaveNewsCustompages(lang, news.ID_CustomPage, ret);
+                    byte[] data = await webRepository.GetFileFromUrl(news.Url);
+                    await SaveNewsCustompages(lang, news.ID_CustomPage, data);
                     if(news.DateUpdate > lastUpdateTime)
                     {
                         lastUpdateTime = news.DateUpdate.Value;
