@@ -16,7 +16,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.InternalStorage
         public static async Task CopyFilesToInternalStorage()
         {
             var assembly = typeof(InternalStorage).GetTypeInfo().Assembly;
-            var fileNames = (from ass in assembly.GetManifestResourceNames() where ass.StartsWith(DataAssetsFolder) select ass).ToArray();
+            var fileNames = (from resourceName in assembly.GetManifestResourceNames() where resourceName.StartsWith(DataAssetsFolder) select resourceName).ToArray();
 
             foreach (var file in fileNames)
             {
