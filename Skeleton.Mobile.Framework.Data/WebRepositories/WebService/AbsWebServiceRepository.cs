@@ -144,7 +144,7 @@ namespace Skeleton.Mobile.Framework.Data.WebRepositories.WebService
                 binding.Elements.Add(new TextMessageEncodingBindingElement());
                 var httpsBindingElement = new HttpsTransportBindingElement();
                 httpsBindingElement.MaxBufferSize = int.MaxValue;
-                httpsBindingElement.MaxReceivedMessageSize = 2147483647L;
+                httpsBindingElement.MaxReceivedMessageSize = int.MaxValue;
                 binding.Elements.Add(httpsBindingElement);
 
                 return binding;
