@@ -55,14 +55,13 @@ namespace Skeleton.Mobile.Framework.Data.Manager {
             if (managers != null && managers.Count > 0 && (!checkNeedsUpdate || await NeedUpdate())) {
                 OnUpdateWillStart();
 
-                bool result;
                 bool success;
                 if (!backupData || await BackupData()) {
                     if (deleteData) {
                         await DeleteOldData();
                     }
-                    success = result = await UpdateDataInternal(checkNeedsUpdate);
-                    if (!result) {
+                    success = await UpdateDataInternal(checkNeedsUpdate);
+                    if (!success) {
                         if (backupData) {
                             await RestoreData();
                         }
