@@ -309,11 +309,8 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Inputs
         /// Compares element by element with Equals, so order matters: [1,2] and [2,1] are unequal.
         /// A null on only one side also counts as unequal.
         /// </summary>
-        static bool ListEquals(IList oldValue, IList newValue)
+        static bool ListEquals(IList oldList, IList newList)
         {
-            IList oldList = oldValue;
-            IList newList = newValue;
-
             if ((oldList == null && newList != null) || (oldList != null && newList == null))
             {
                 return false;
