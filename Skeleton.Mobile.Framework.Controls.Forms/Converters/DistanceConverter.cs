@@ -23,8 +23,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Converters
 
         private string ConvertInt(int value)
         {
-            decimal valueDecimal = value;
-            return ConvertDecimal(valueDecimal);
+            return ConvertDecimal(value);
         }
 
         private string ConvertDecimal(decimal value)
@@ -37,8 +36,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Converters
 
         private string ConvertDouble(double value)
         {
-            decimal valueDecimal = (decimal)value;
-            return ConvertDecimal(valueDecimal);
+            return ConvertDecimal((decimal)value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
