@@ -15,7 +15,7 @@ namespace Skeleton.Mobile.Framework.Tools.Droid.Extensions
         /// </summary>
         public static void CreateNotificationChannel(this Context context, string id, string name, string description)
         {
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 return;
             }
