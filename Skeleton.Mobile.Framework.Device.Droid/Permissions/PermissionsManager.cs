@@ -90,7 +90,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         public override Task<bool> GetCameraOnlyPermission()
         {
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if ((int)Android.OS.Build.VersionCodes.M > (int)Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return Task.FromResult(true);
             bool camera = context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
             if (camera)
@@ -101,7 +101,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         {
 
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
             bool camera2 = this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
             if (camera2)
@@ -129,7 +129,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         public override Task<bool> GetCameraPermission()
         {
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return Task.FromResult(true);
             bool storage = this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted;
             bool camera = this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
@@ -142,7 +142,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         {
 
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
             bool storage = this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted;
             bool camera = this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
@@ -175,7 +175,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         public override Task<bool> GetLocationInUsePermission()
         {
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return Task.FromResult(true);
             bool locationNetwork = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
             if (locationNetwork)
@@ -185,7 +185,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         public override async Task<bool> RequestLocationInUsePermission(bool canShowDilog=true)
         {
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
             bool locationNetwork = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
             if (locationNetwork)
@@ -219,7 +219,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         {
 
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
             bool storage = this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted;
             if (storage)
@@ -244,7 +244,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
         {
 
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
-            if (Android.OS.Build.VersionCodes.M > Android.OS.Build.VERSION.SdkInt)
+            if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return Task.FromResult(true);
             bool storage = this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted;
             if (storage)

@@ -56,11 +56,6 @@ namespace Android.OS
             // The API level the code sees; tests set it to take the old-device code paths.
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.P;
         }
-
-        public static class VersionCodes
-        {
-            public const BuildVersionCodes M = BuildVersionCodes.M;
-        }
     }
 
     [Flags]
