@@ -103,23 +103,23 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
             if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
-            bool camera2 = this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
-            if (camera2)
+            bool camera = this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) == Android.Content.PM.Permission.Granted;
+            if (camera)
                 return true;
 
             bool cameraRationale = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.Camera);
 
             CameraRuntimePermissionResult = new TaskCompletionSource<bool>();
             (this.context as Android.App.Activity).RequestPermissions(new string[] {  Android.Manifest.Permission.Camera }, REQUEST_USER_CAMERA_ONLY);
-            bool by = await CameraRuntimePermissionResult.Task;
+            bool granted = await CameraRuntimePermissionResult.Task;
 
-            bool ar = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.Camera);
+            bool cameraRationaleAfter = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.Camera);
 
-            if (canShowDialog && (this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted) && !cameraRationale && !ar && Device.IsDeviceInitialized)
+            if (canShowDialog && (this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted) && !cameraRationale && !cameraRationaleAfter && Device.IsDeviceInitialized)
             {
                 Device.Instance.Dialogs.ShowDialog("PermissionManager_CameraDeniedTitle".LocalizeDataResx(), "PermissionManager_CameraDeniedMessage".LocalizeDataResx(), false);
             }
-            return by;
+            return granted;
         }
 
         /// <summary>
@@ -154,22 +154,22 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
 
             CameraRuntimePermissionResult = new TaskCompletionSource<bool>();
             (this.context as Android.App.Activity).RequestPermissions(new string[] { Android.Manifest.Permission.WriteExternalStorage, Android.Manifest.Permission.Camera }, REQUEST_USER_CAMERA_AND_EXTERNAL_STORAGE);
-            bool by = await CameraRuntimePermissionResult.Task;
+            bool granted = await CameraRuntimePermissionResult.Task;
 
-            bool ar = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.WriteExternalStorage);
-            bool asr = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.Camera);
+            bool storageRationaleAfter = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.WriteExternalStorage);
+            bool cameraRationaleAfter = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.Camera);
             if (canShowDialog)
             {
-                if ((this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted) && !cameraRationale && !asr && Device.IsDeviceInitialized)
+                if ((this.context.CheckSelfPermission(Android.Manifest.Permission.Camera) != Android.Content.PM.Permission.Granted) && !cameraRationale && !cameraRationaleAfter && Device.IsDeviceInitialized)
                 {
                     Device.Instance.Dialogs.ShowDialog("PermissionManager_CameraDeniedTitle".LocalizeDataResx(), "PermissionManager_CameraDeniedMessage".LocalizeDataResx(), false);
                 }
-                if ((this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted) && !storageRationale && !ar && Device.IsDeviceInitialized)
+                if ((this.context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted) && !storageRationale && !storageRationaleAfter && Device.IsDeviceInitialized)
                 {
                     Device.Instance.Dialogs.ShowDialog("PermissionManager_StorageDeniedTitle".LocalizeDataResx(), "PermissionManager_StorageDeniedMessage".LocalizeDataResx(), false);
                 }
             }
-            return by;
+            return granted;
         }
 
         public override Task<bool> GetLocationInUsePermission()
@@ -195,15 +195,15 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
 
             LocationRuntimePermissionResult = new TaskCompletionSource<bool>();
             (this.context as Android.App.Activity).RequestPermissions(new string[] { Android.Manifest.Permission.AccessCoarseLocation, Android.Manifest.Permission.AccessFineLocation }, REQUEST_USER_LOCATION);
-            bool ar = await LocationRuntimePermissionResult.Task;
-            bool arS = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.AccessFineLocation);
-            if (canShowDilog && !ar && !rationale && !arS && Device.IsDeviceInitialized)
+            bool granted = await LocationRuntimePermissionResult.Task;
+            bool rationaleAfter = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.AccessFineLocation);
+            if (canShowDilog && !granted && !rationale && !rationaleAfter && Device.IsDeviceInitialized)
             {
                 Device.Instance.Dialogs.ShowDialog("PermissionManager_LocationDeniedTitle".LocalizeDataResx(), "PermissionManager_LocationDeniedMessage".LocalizeDataResx(), false);
             }
 
 
-            return ar;
+            return granted;
         }
 
         public override async Task<bool> RequestLocationAlwaysPermission(bool acceptInUse, bool canShowDialog = true)
@@ -229,15 +229,15 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
 
             WriteExternalStorageRuntimePermissionResult = new TaskCompletionSource<bool>();
             (this.context as Android.App.Activity).RequestPermissions(new string[] { Android.Manifest.Permission.WriteExternalStorage }, REQUEST_USER_EXTERNAL_STORAGE);
-            bool ar = await WriteExternalStorageRuntimePermissionResult.Task;
+            bool granted = await WriteExternalStorageRuntimePermissionResult.Task;
 
-            bool arS = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.WriteExternalStorage);
-            if (canShowDilog && !ar && !rationale && !arS && Device.IsDeviceInitialized)
+            bool rationaleAfter = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.WriteExternalStorage);
+            if (canShowDilog && !granted && !rationale && !rationaleAfter && Device.IsDeviceInitialized)
             {
                 Device.Instance.Dialogs.ShowDialog("PermissionManager_StorageDeniedTitle".LocalizeDataResx(), "PermissionManager_StorageDeniedMessage".LocalizeDataResx(), false);
             }
 
-            return ar;
+            return granted;
         }
 
         public override Task<bool> GetWriteExternalStoragePermission()
