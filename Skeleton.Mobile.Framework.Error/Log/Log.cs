@@ -72,11 +72,7 @@ namespace Skeleton.Mobile.Framework.Error.Log
         /// </summary>
         public virtual async Task<string> LoadAllRecords()
         {
-            string logContent = string.Empty;
-
-            logContent = await this.fileManager.ReadAllText();
-
-            return logContent;
+            return await this.fileManager.ReadAllText();
         }
 
         /// <summary>
@@ -84,11 +80,7 @@ namespace Skeleton.Mobile.Framework.Error.Log
         /// </summary>
         public virtual async Task<string> LoadLastRecords(int count)
         {
-            string logContent = string.Empty;
-
-            logContent = await this.fileManager.ReadFromEnd(count);
-
-            return logContent;
+            return await this.fileManager.ReadFromEnd(count);
         }
 
         /// <summary>
