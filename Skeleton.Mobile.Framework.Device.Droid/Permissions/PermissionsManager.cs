@@ -177,8 +177,8 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
             if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return Task.FromResult(true);
-            bool locationNetwork = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
-            if (locationNetwork)
+            bool fineLocation = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
+            if (fineLocation)
                 return Task.FromResult(true);
             return Task.FromResult(false);  //automaticky nepovoleno
         }
@@ -187,8 +187,8 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Permissions
             // dle https://developer.android.com/training/permissions/requesting.html - Android 5 (API 22 a menší) -> oprávnění se uděluje automaticky (z důvodu zpětné (ne)kompatibility)
             if (Android.OS.BuildVersionCodes.M > Android.OS.Build.VERSION.SdkInt)
                 return true;
-            bool locationNetwork = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
-            if (locationNetwork)
+            bool fineLocation = this.context.CheckSelfPermission(Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted;
+            if (fineLocation)
                 return true;
 
             bool rationale = (this.context as Android.App.Activity).ShouldShowRequestPermissionRationale(Android.Manifest.Permission.AccessFineLocation);
