@@ -29,12 +29,12 @@ namespace Skeleton.Mobile.TeldaNex.Droid.Services
 
         protected override int DefaultNotificationSmallIconResource
         {
-            get { return 2130903041; }
+            get { return Resource.Mipmap.notification_icon; }
         }
 
         protected override int DefaultNotificationLargeIconResource
         {
-            get { return 2130903040; }
+            get { return Resource.Mipmap.icon; }
         }
 
         // A new factory object is created on every read of this property.
