@@ -39,9 +39,9 @@ namespace Skeleton.Mobile.TeldaNex.Droid
 
             if ((int)Build.VERSION.SdkInt >= 21)
             {
-                var lowProfileFieldInfo = typeof(FormsAppCompatActivity).GetField("_statusBarHeight", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (lowProfileFieldInfo != null)
-                    lowProfileFieldInfo.SetValue(this, 0);
+                var statusBarHeightField = typeof(FormsAppCompatActivity).GetField("_statusBarHeight", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (statusBarHeightField != null)
+                    statusBarHeightField.SetValue(this, 0);
 
                 Window.SetStatusBarColor(new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.primaryDarkColor)));
             }
