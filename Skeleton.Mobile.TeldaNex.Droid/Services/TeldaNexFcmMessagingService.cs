@@ -74,7 +74,7 @@ namespace Skeleton.Mobile.TeldaNex.Droid.Services
             var iNotificationData = await base.LoadNotificationData(data);
             if (iNotificationData == null)
                 return null;
-            int iValue;
+            int entityId;
 
             // A message without a known MessageType is logged and dropped, like one without an ID.
             try
@@ -89,8 +89,8 @@ namespace Skeleton.Mobile.TeldaNex.Droid.Services
 
             // ObjectId is optional: "42" gives EntityId 42, while a missing key or a value such as
             // "abc" gives null.
-            if (data.Data.ContainsKey("ObjectId") && int.TryParse(data.Data["ObjectId"], out iValue))
-                iNotificationData.EntityId = iValue;
+            if (data.Data.ContainsKey("ObjectId") && int.TryParse(data.Data["ObjectId"], out entityId))
+                iNotificationData.EntityId = entityId;
             else
                 iNotificationData.EntityId = null;
 
