@@ -55,29 +55,29 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
         {
             try
             {
-                var not = (T)Activator.CreateInstance(typeof(T));
+                var notification = (T)Activator.CreateInstance(typeof(T));
 
                 // A non-integer ID such as "abc" fails TryParse and takes the logged null branch
                 // instead of throwing.
                 if (int.TryParse(data.Data["ID"], out var id))
                 {
-                    not.Id = id;
-                    not.Title = data.Data.ContainsKey("Title") ? data.Data["Title"] : "";
-                    not.Message = data.Data.ContainsKey("Message") ? data.Data["Message"] : "";
-                    not.Url = data.Data.ContainsKey("Url") ? data.Data["Url"] : "";
-                    not.ChannelId = data.Data.ContainsKey("ChannelId") ? data.Data["ChannelId"] : "";
+                    notification.Id = id;
+                    notification.Title = data.Data.ContainsKey("Title") ? data.Data["Title"] : "";
+                    notification.Message = data.Data.ContainsKey("Message") ? data.Data["Message"] : "";
+                    notification.Url = data.Data.ContainsKey("Url") ? data.Data["Url"] : "";
+                    notification.ChannelId = data.Data.ContainsKey("ChannelId") ? data.Data["ChannelId"] : "";
                     // SentTime is milliseconds since the Unix epoch; for example 0 becomes
                     // 1970-01-01 00:00 UTC and is then shown in local time.
-                    not.Date = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(data.SentTime).ToLocalTime();
+                    notification.Date = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(data.SentTime).ToLocalTime();
 
                     // ParseColor accepts strings such as "#FF0000" and throws on bad input, which
                     // the catch below turns into a null result.
-                    if (data.Data.ContainsKey("Color")) not.Color = Color.ParseColor(data.Data["Color"]).ToArgb();
-                    if (data.Data.ContainsKey("SmallIcon")) not.SmallIcon = data.Data["SmallIcon"];
-                    if (data.Data.ContainsKey("LargeIcon")) not.LargeIcon = data.Data["LargeIcon"];
-                    if (data.Data.ContainsKey("sound")) not.Sound = data.Data["sound"];
+                    if (data.Data.ContainsKey("Color")) notification.Color = Color.ParseColor(data.Data["Color"]).ToArgb();
+                    if (data.Data.ContainsKey("SmallIcon")) notification.SmallIcon = data.Data["SmallIcon"];
+                    if (data.Data.ContainsKey("LargeIcon")) notification.LargeIcon = data.Data["LargeIcon"];
+                    if (data.Data.ContainsKey("sound")) notification.Sound = data.Data["sound"];
 
-                    return not;
+                    return notification;
                 }
                 else
                 {
