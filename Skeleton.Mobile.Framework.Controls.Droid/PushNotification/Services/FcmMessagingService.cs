@@ -255,19 +255,19 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
 
             var powerManager = (PowerManager)GetSystemService(Context.PowerService);
 
-            var screenIsOn = false;
+            var screenIsOff = false;
             // Older APIs only offer IsScreenOn, and from API 20 IsInteractive is used. In both
             // cases the flag is true when the screen is off.
             if ((int)global::Android.OS.Build.VERSION.SdkInt < 20)
             {
-                screenIsOn = !powerManager.IsScreenOn;
+                screenIsOff = !powerManager.IsScreenOn;
             }
             else
             {
-                screenIsOn = !powerManager.IsInteractive;
+                screenIsOff = !powerManager.IsInteractive;
             }
 
-            if (screenIsOn)
+            if (screenIsOff)
             {
                 // AcquireCausesWakeup turns the screen on when the lock is taken, and
                 // OnAfterRelease keeps it lit briefly after the release that follows straight
