@@ -37,14 +37,14 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Renderers
             // must be a RoundedBox for the colour and radius reads to work.
             RoundedBox element = Element as RoundedBox;
             Rect rect = new Android.Graphics.Rect();
-            Paint Paint = new Paint
+            Paint paint = new Paint
             {
                 Color = element.BackgroundColor.ToAndroid(),
                 AntiAlias = true
             };
             GetDrawingRect(rect);
             var radius = (float)element.CornerRadius;
-            canvas.DrawRoundRect(new RectF(rect), radius, radius, Paint);
+            canvas.DrawRoundRect(new RectF(rect), radius, radius, paint);
         }
     }
 }
