@@ -142,8 +142,8 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Renderers
                         // Each removed entry is looked up by its old position and then removed
                         // from the adapter by value, the last first, so no removal shifts the
                         // positions still to come.
-                        var t = (Java.Lang.Object)adapter.GetItem(e.OldStartingIndex + i);
-                        adapter.Remove(t);
+                        var oldItem = (Java.Lang.Object)adapter.GetItem(e.OldStartingIndex + i);
+                        adapter.Remove(oldItem);
                     }
                 }
 
