@@ -123,11 +123,11 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.Inputs
                 {
                     // The default entry is put first in the shown list, which is why the click
                     // callback subtracts one.
-                    List<string> helper = new List<string>();
+                    List<string> dialogItems = new List<string>();
                     if (!string.IsNullOrEmpty(DefaultText))
-                        helper.Add(DefaultText);
-                    helper.AddRange(Items);
-                    builder.SetItems(helper.ToArray(), this);
+                        dialogItems.Add(DefaultText);
+                    dialogItems.AddRange(Items);
+                    builder.SetItems(dialogItems.ToArray(), this);
                 }
 
                 AlertDialog dialog = builder.Create();
