@@ -37,7 +37,7 @@ namespace Skeleton.Mobile.TeldaNex.Droid
 
             base.OnCreate(savedInstanceState);
 
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 var statusBarHeightField = typeof(FormsAppCompatActivity).GetField("_statusBarHeight", BindingFlags.Instance | BindingFlags.NonPublic);
                 if (statusBarHeightField != null)

@@ -31,7 +31,7 @@ namespace Skeleton.Mobile.TeldaNex.Droid.Effects
                 { 
                     // NestedScrollingEnabled exists only from API 21. On older versions the effect
                     // attaches without changing anything.
-                    if ((int)Build.VERSION.SdkInt >= 21)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     {
                         listView.NestedScrollingEnabled = false;
                     }
