@@ -186,7 +186,7 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
 
             // Below API 26 sound, vibration and priority are set on the builder. From 26 on, only
             // the channel id is passed, and the channel's own settings apply.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < 26)
+            if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.O)
             {
                 builder = new Notification.Builder(this)
                     .SetVibrate(new long[] { 50, 0, 50, 0 })
@@ -212,11 +212,11 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
             if (notification.Color != null)
             {
                 // Accent color needs API 21, and colorizing the whole notification needs API 26.
-                if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+                if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
                 {
                     builder.SetColor(notification.Color.Value);
                 }
-                if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)
+                if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.O)
                 {
                     builder.SetColorized(true);
                 }
@@ -258,7 +258,7 @@ namespace Skeleton.Mobile.Framework.Controls.Droid.PushNotification.Services
             var screenIsOff = false;
             // Older APIs only offer IsScreenOn, and from API 20 IsInteractive is used. In both
             // cases the flag is true when the screen is off.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < 20)
+            if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.KitkatWatch)
             {
                 screenIsOff = !powerManager.IsScreenOn;
             }
