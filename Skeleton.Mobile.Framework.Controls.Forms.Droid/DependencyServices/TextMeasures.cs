@@ -43,7 +43,7 @@ namespace Skeleton.Mobile.Framework.Controls.Forms.Droid.DependencyServices
         [Obsolete("Přesunuto do Skeleton.Mobile.Framework.Device.Tools.DisplayMeasures")]
         public double GetEntryMargin()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 return (10);
             return (0);
 
