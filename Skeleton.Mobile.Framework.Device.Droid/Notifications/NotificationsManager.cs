@@ -25,7 +25,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Notifications
         }
         public override void RemoveNotification(string type, int? entityId)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {                
                 RemoveAllNotifications();                 
             }
