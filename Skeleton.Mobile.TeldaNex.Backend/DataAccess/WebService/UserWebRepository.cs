@@ -15,6 +15,7 @@ namespace Skeleton.Mobile.TeldaNex.Backend.DataAccess.WebService
         {
             string projectKey = BackendConfigurationFactory.ProjectKey;
             DateTime date = SettingsManager.Instance.LoadLastLoadedPrivateData();
+            string BaseAddress = new TeldaNexConfigurationFactory().AppWebServiceConfiguration.SelectedWebService.URL;
             ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, "UserName = " + login + ", LastLoaded=" + date.ToString("o") + ", Lang=" + language.Code, "", "UserWebRepository.TeldaNexUserLogin started" );
             ErrorLog.Instance.StartAddRecord(ErrorTypes.Info, " methodUrl: TeldaNexUserLogin; UserName = " + login + ", LastLoaded=" + date.ToString("o") + ", Lang=" + language.Code, "UserWebRepository.TeldaNexUserLogin - SendGetRequest", false);
             WSResult response = await SendGetRequest<WSResult>("TeldaNexUserLogin", "?Key=" + Uri.EscapeDataString(projectKey ?? string.Empty) + "&UserName=" + Uri.EscapeDataString(login ?? string.Empty) + "&Password=" + Uri.EscapeDataString(password ?? string.Empty) + "&Lang=" + language.Code + (date == DateTime.MinValue ? string.Empty : "&Date=" + date.ToString("o")), false);
