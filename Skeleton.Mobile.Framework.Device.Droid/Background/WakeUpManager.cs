@@ -4,6 +4,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Background
     using Android.Content;
 
     using System;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using Intents;
 
@@ -15,7 +16,7 @@ namespace Skeleton.Mobile.Framework.Device.Droid.Background
 
         private Context context = null;
         private const string RequestCodeKey = "Skeleton.WakeUpManager.RequestCode";
-        private static readonly System.Collections.Concurrent.ConcurrentDictionary<int, Action<Context, Intent>> onReceiveActions = new System.Collections.Concurrent.ConcurrentDictionary<int, Action<Context, Intent>>();
+        private static readonly ConcurrentDictionary<int, Action<Context, Intent>> onReceiveActions = new ConcurrentDictionary<int, Action<Context, Intent>>();
         private readonly DateTime JAN1ST1970 = new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Local);
 
         #endregion

@@ -95,8 +95,16 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             }
             else
             {
-                return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
+                return AppLanguageOrDefault(code);
             }
+        }
+
+        /// <summary>
+        /// The app's language with the code, or the default one when the data no longer hold it.
+        /// </summary>
+        private Language AppLanguageOrDefault(string code)
+        {
+            return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
         }
 
         public bool LoadPushNotificationNews()
@@ -124,10 +132,10 @@ namespace Skeleton.Mobile.TeldaNex.Backend.Managers
             }
             else
             {
-                return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
+                return AppLanguageOrDefault(code);
             }
 
-            return DataManager.GetAppLanguage(code) ?? DataManager.GetAppLanguage(DataManager.GetAppDefaultLanguage()?.Code ?? DefaultLanguageShortCode);
+            return AppLanguageOrDefault(code);
         }
 
         #region CustomPages
